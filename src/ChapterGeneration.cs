@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds one chapter menu entry per JSON text asset, cloning a hidden template item under the
+/// background.
+/// </summary>
+public class ChapterGeneration : SingletonMono<ChapterGeneration>
+{
+    public TextAsset[] textAssets;
+
+    private ChapterItem chapterItem;
+
+    public Sprite[] sprites;
+
+    private Transform ChapterItemRoot;
+
+    private Dictionary<ChapterItemConfig, ChapterItem> ChapterItemDic = new Dictionary<ChapterItemConfig, ChapterItem>();
+
+    protected override void Awake()
+    {
+        base.Awake();
+        // The template stays inactive; only its clones are switched on.
+        chapterItem = base.transform.Find("ChapterItem").gameObject.GetComponent<ChapterItem>();
+        ChapterItemRoot = DisplayUtil.GetChild(base.gameObject, "backGround").transform;
+    }
+
+    public void Start()
+    {
+        TextAsset[] array = textAssets;
+        foreach (TextAsset textAsset in array)
+        {
+            ChapterItemConfig chapterItemConfig = JsonUtility.FromJson<ChapterItemConfig>(textAsset.text);
+            ChapterItem chapterItem = Object.Instantiate(this.chapterItem, ChapterItemRoot);
+            chapterItem.Deserialization(chapterItemConfig);
+            chapterItem.gameObject.SetActive(true);
+            // Add throws if two assets produce an equal config key, so each config must be
+            // distinct.
+            ChapterItemDic.Add(chapterItemConfig, chapterItem);
+        }
+
+        // Runs after all items are spawned so the clouds end up drawn above every chapter item.
+        setClouds();
+    }
+
+    public void setClouds()
+    {
+        DisplayUtil.GetChild(base.gameObject, "clouds").transform.SetAsLastSibling();
+    }
+
+    /// <summary>
+    /// Linear search by sprite name; returns null when no sprite matches, and the first match wins
+    /// on duplicates.
+    /// </summary>
+    public Sprite GetSprite(string spritePath)
+    {
+        Sprite[] array = sprites;
+        foreach (Sprite sprite in array)
+        {
+            if (spritePath == sprite.name)
+            {
+                return sprite;
+            }
+        }
+
+        return null;
+    }
+}

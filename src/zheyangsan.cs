@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the default Ground behaviour unchanged.
+/// </summary>
+public class zheyangsan : Ground
+{
+
+}
