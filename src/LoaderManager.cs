@@ -72,7 +72,7 @@ public class LoaderManager
      * 如果LoaderManager中已经有这个Info,它将添加回调, 等待加载完成.
      *
      */
-    public void loadInfo(ResourceInfo info, Action<ResourceInfo> complete, Action<ResourceInfo> error, int loadLevel)
+    public void loadInfo(ResourceInfo info, Action<ResourceInfo> complete, Action<ResourceInfo> error = null, int loadLevel = 1)
     {
         if (info.isLoaded)
         {

@@ -170,7 +170,7 @@ public class ball : SingletonMono<ball>
     Coroutine ChceckStuckCoroutine = null;
     IEnumerator ChceckStuck()
     {
-        if (SingletonMono<gameResult>.Instance.GameState < E_GameState.Win)
+        if (SingletonMono<gameResult>.Instance.GameState < EGameState.Win)
             yield return null;
     }
 

@@ -35,7 +35,7 @@ public class printText : SingletonMono<printText>
         StopAllCoroutines();
         // getRandom needs at least one entry; with an empty list, index 0 is out of range.
         var p = getRandom();
-        StartCoroutine(showTexts(p.audioName,p.message));
+        StartCoroutine(showTexts(p.message,p.audioName));
     }
 
     public void addPrintData(string audioName, string message)

@@ -1,0 +1,215 @@
+// Stand-in for UnityEngine's asset types and loading: TextAsset, Sprite, AudioClip, AssetBundle, Resources and WWW.
+// No asset data is decoded: Resources and bundles serve the objects the host registered (Host.RegisterAsset), a
+// bundle file being UTF-8 text that names its assets one a line; WWW reads file:// URLs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    /// <summary>A text file asset.</summary>
+    public class TextAsset : Object
+    {
+        private readonly string content;
+
+        public TextAsset(string text)
+        {
+            content = text ?? "";
+        }
+
+        public string text => content;
+
+        public byte[] bytes => Encoding.UTF8.GetBytes(content);
+
+        public override string ToString() => content;
+    }
+
+    /// <summary>A sprite: a name and a size in pixels, no image.</summary>
+    public class Sprite : Object
+    {
+        private Sprite()
+        {
+        }
+
+        public Rect rect { get; private set; }
+
+        /// <summary>
+        /// Stand-in helper for the host (Unity makes sprites from a Texture2D, which this engine does not have):
+        /// a sprite named name whose rect is (0, 0, size.x, size.y).
+        /// </summary>
+        public static Sprite Create(string name, Vector2 size)
+        {
+            return new Sprite { name = name, rect = new Rect(0f, 0f, size.x, size.y) };
+        }
+    }
+
+    /// <summary>An audio clip: its length and format, no samples.</summary>
+    public class AudioClip : Object
+    {
+        private AudioClip()
+        {
+        }
+
+        public int samples { get; private set; }
+        public int channels { get; private set; }
+        public int frequency { get; private set; }
+
+        /// <summary>Length in seconds.</summary>
+        public float length => frequency > 0 ? samples / (float)frequency : 0f;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+        }
+    }
+
+    /// <summary>A bundle of assets: the names it holds, served from the host's registered assets.</summary>
+    public class AssetBundle : Object
+    {
+        private readonly HashSet<string> assetNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private bool unloaded;
+
+        private AssetBundle()
+        {
+        }
+
+        /// <summary>A bundle from its file's bytes (UTF-8 text, one asset name a line); null when they are not that.</summary>
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            string text;
+            try
+            {
+                if (binary == null || Array.IndexOf(binary, (byte)0) >= 0)
+                {
+                    throw new InvalidDataException();
+                }
+                text = new UTF8Encoding(false, true).GetString(binary).TrimStart('\uFEFF');
+            }
+            catch (Exception)
+            {
+                Debug.LogError("Failed to read data for the AssetBundle 'Memory'.");
+                return null;
+            }
+            var bundle = new AssetBundle();
+            foreach (string line in text.Split('\n'))
+            {
+                string assetName = line.Trim();
+                if (assetName.Length > 0)
+                {
+                    bundle.assetNames.Add(assetName);
+                }
+            }
+            return bundle;
+        }
+
+        /// <summary>The named asset when this bundle holds it (names compare ignoring case), else null.</summary>
+        public Object LoadAsset(string name)
+        {
+            if (unloaded || name == null || !assetNames.Contains(name))
+            {
+                return null;
+            }
+            return Host.FindAsset(name);
+        }
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            return LoadAsset(name) as T;
+        }
+
+        /// <summary>The bundle serves nothing afterwards. The assets stay: they are the host's, shared by every bundle.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            unloaded = true;
+        }
+    }
+
+    /// <summary>Assets by path, as the host registered them.</summary>
+    public static class Resources
+    {
+        public static Object Load(string path)
+        {
+            return Host.FindAsset(path);
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Host.FindAsset(path) as T;
+        }
+    }
+
+    /// <summary>
+    /// A download over a file:// URL: the file is read when made, so it is done at once and `yield return www`
+    /// goes on; error is set when the file cannot be read or the URL is not file://.
+    /// </summary>
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private byte[] data;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            const string scheme = "file://";
+            if (url == null || !url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
+            {
+                error = "Cannot connect to destination host: only file:// URLs are served (" + url + ")";
+            }
+            else
+            {
+                string path = url.Substring(scheme.Length);
+                // file:///C:/dir -> C:/dir
+                if (path.Length > 2 && path[0] == '/' && path[2] == ':')
+                {
+                    path = path.Substring(1);
+                }
+                try
+                {
+                    data = File.ReadAllBytes(path);
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException
+                    || e is NotSupportedException)
+                {
+                    error = "Cannot read " + path + ": " + e.Message;
+                }
+            }
+            isDone = true;
+        }
+
+        public string url { get; }
+
+        public bool isDone { get; private set; }
+
+        /// <summary>1 once done.</summary>
+        public float progress => isDone ? 1f : 0f;
+
+        /// <summary>null when the file was read.</summary>
+        public string error { get; private set; }
+
+        /// <summary>The file's bytes; empty when it could not be read.</summary>
+        public byte[] bytes => data ?? Array.Empty<byte>();
+
+        /// <summary>The bytes as UTF-8 text (a byte order mark dropped).</summary>
+        public string text
+        {
+            get
+            {
+                if (data == null)
+                {
+                    return "";
+                }
+                using (var reader = new StreamReader(new MemoryStream(data), Encoding.UTF8, true))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+        }
+
+        public override bool keepWaiting => !isDone;
+
+        public void Dispose()
+        {
+            data = null;
+        }
+    }
+}
