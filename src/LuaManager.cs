@@ -75,7 +75,7 @@ public class LuaManager : SingletonMono<LuaManager>
             function = luaEnv.Global.GetInPath<LuaFunction>(name);
             if (function == null)
             {
-                LogUtil.debug("LuaManager.CallFunction: no Lua function " + name);
+                LogUtil.debug("LuaManager.CallFunction: no Lua function " + name + "(" + string.Join(", ", args) + ")");
                 return;
             }
             function.Call(args);

@@ -1,0 +1,44 @@
+// The host example: starts the game, steps frames, delivers taps and collisions, and prints what the game does.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scene.Build();
+        Host.Frames(30);
+
+        var registry = fastJSON.JSON.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets/config/Q_AssetRegisterData.json"))) as List<object>;
+        var ids = registry.Select(item => (string)((Dictionary<string, object>)item)["id"]).Where(ResourceManager.hasInfoByName).ToList();
+        Say("registry: " + ids.Count + " entries read (" + string.Join(", ", ids) + ")");
+        Say("UI scene bundle loaded: " + (bool)UIGameScene.Instance + ", level count " + LoadLevel.Instance.maxIndex);
+        var level = Map.Instance.gameObject;
+        Say("level built: " + level.name + " (index " + LoadLevel.Instance.currentIndex + ") with " + level.transform.childCount + " objects");
+        var fish = ball.Instance;
+        Say("fish spawned at " + fish.transform.position + ", first revive point " + Map.Instance.revives[0]);
+
+        Host.Tap();
+        Host.Frames(2);
+        Say("tap: combo " + fish.curComboJump + ", velocity " + fish.GetComponent<Rigidbody2D>().velocity + ", vibration " + Taptic.pulses.LastOrDefault());
+
+        var platform = level.transform.GetChild(3).Find("plate").gameObject;
+        Host.CollisionEnter(fish.gameObject, platform, (Vector2)platform.transform.position);
+        Host.Frames(2);
+        Say("landed on " + platform.transform.parent.name + ": fish parent " + fish.transform.parent.name + ", combo " + fish.curComboJump
+            + ", revive point " + ReviveManager.Instance.getRevivePostion());
+
+        var finish = DisplayUtil.GetChild(level, "finish").transform.Find("plate").gameObject;
+        Host.CollisionEnter(fish.gameObject, finish, (Vector2)finish.transform.position);
+        Host.Frames(2);
+        Say("finish: state " + gameResult.Instance.GameState + ", gold " + goldManager.Instance.getGold()
+            + ", UnlockLevelIndex " + PlayerPrefs.GetInt("UnlockLevelIndex") + ", currentIndex " + PlayerPrefs.GetInt("currentIndex")
+            + ", bar " + DisplayUtil.GetChildComponent<Image>(GameUI.Instance.gameObject, "progressBar_image").fillAmount);
+    }
+
+    static void Say(string line) { Console.WriteLine("[host] " + line); }
+}
