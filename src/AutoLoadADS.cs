@@ -23,6 +23,17 @@ public class AutoLoadADS : SingletonMono<AutoLoadADS>, UpArpuSDKInitListener
     private static string playbackSuccessFunction;
 
     /// <summary>
+    /// A woken one starts over: the loading loop ran on the one before it, and that one's ADS may no
+    /// longer be the SDK's listener.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+        ads = null;
+        played = false;
+    }
+
+    /// <summary>
     /// Lua function ADS calls when an ad closes unrewarded or fails to play.
     /// </summary>
     public string PlaybackFailedFuntion
@@ -57,6 +68,8 @@ public class AutoLoadADS : SingletonMono<AutoLoadADS>, UpArpuSDKInitListener
         if (ads == null)
         {
             ads = new ADS(mPlacementId);
+            // The first LoadAD makes ADS the SDK's listener, also when an ad is ready already.
+            ads.LoadAD();
             Instance.StartCoroutine(aotoLoadADS());
         }
     }
@@ -130,11 +143,11 @@ public class AutoLoadADS : SingletonMono<AutoLoadADS>, UpArpuSDKInitListener
     {
         while (true)
         {
+            yield return new WaitForSeconds(autoLoadInterval);
             if (!hasADS())
             {
                 loadADS();
             }
-            yield return new WaitForSeconds(autoLoadInterval);
         }
     }
 }

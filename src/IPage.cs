@@ -17,4 +17,9 @@ public interface IPage
     /// 下一页，返回当前页下标
     /// </summary>
     int RightPage();
+
+    /// <summary>
+    /// 当前页下标
+    /// </summary>
+    int NoPage();
 }

@@ -241,9 +241,9 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
 
         //判断一下用户是从左向右滑动还是从右向左滑动
         float num =beginDragPointer.x - endDragPointer.x;
-        int index = 0;
+        int index = this.page.NoPage();
         // A swipe of more than 100 px to the left goes to the next page, and one of more than 100
-        // px to the right goes to the previous page. Shorter drags leave index at 0.
+        // px to the right goes to the previous page. Shorter drags stay on the current page.
         if (num >100)
         {
             Debug.LogError("向右");

@@ -19,7 +19,7 @@ public static class Scene
         Prepare();
         var scene = new GameObject("Scene");
         scene.SetActive(false);
-        var cam = Child(scene, "Main Camera", typeof(Camera), typeof(camera));
+        var cam = Child(scene, "Main Camera", typeof(Camera));
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
         Child(scene, "EventSystem", typeof(EventSystem));
@@ -50,10 +50,10 @@ public static class Scene
         Host.RegisterAsset("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)", Child(assets, "PE_ConfettiBlastRainbow"));
     }
 
-    /// <summary>The fish: gameResult on the root, the ball below it with what its scripts look up.</summary>
+    /// <summary>The fish: gameResult and the camera follow on the root, the ball below it with what its scripts look up.</summary>
     public static GameObject Fish(string id)
     {
-        var root = Child(assets, id, typeof(gameResult));
+        var root = Child(assets, id, typeof(gameResult), typeof(camera));
         var body = Child(root, "ball", typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(ball));
         body.layer = 10;
         Child(body, "ball (1)", typeof(SpriteRenderer));
@@ -68,6 +68,7 @@ public static class Scene
         fish.enterSprite = Sprite.Create("enter", new Vector2(64, 64));
         fish.exitSprite = Sprite.Create("exit", new Vector2(64, 64));
         root.GetComponent<gameResult>().target = fish;
+        root.GetComponent<camera>().follower = body.transform;
         return root;
     }
 

@@ -140,12 +140,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A download over a file:// URL: the file is read when made, so it is done at once and `yield return www`
-    /// goes on; error is set when the file cannot be read or the URL is not file://.
+    /// A download over a file:// URL: the file is read when made and, as in the engine, the download is done
+    /// in the next frame; error is set when the file cannot be read or the URL is not file://.
     /// </summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private byte[] data;
+        private readonly int frame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -173,12 +174,11 @@ namespace UnityEngine
                     error = "Cannot read " + path + ": " + e.Message;
                 }
             }
-            isDone = true;
         }
 
         public string url { get; }
 
-        public bool isDone { get; private set; }
+        public bool isDone => Time.frameCount > frame;
 
         /// <summary>1 once done.</summary>
         public float progress => isDone ? 1f : 0f;

@@ -287,13 +287,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>OnDisable for the scripts that were active in the hierarchy (SetActive(false) has already
+        /// cleared this object's own flag).</summary>
         internal void Sleep()
         {
-            foreach (var go in Tree().ToList())
-            {
-                if (!go.activeSelfValue) continue;
-                foreach (var c in go.components.ToArray()) c.Deactivate();
-            }
+            foreach (var c in components.ToArray()) c.Deactivate();
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelfValue) child.gameObject.Sleep();
         }
 
         internal void UseRectTransform()

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UpArpuAds.Api;
+using Xunit;
+
+public class AdsTests
+{
+    static AutoLoadADS ReadyAds()
+    {
+        LuaTests.Build(() => new GameObject("Ads", typeof(LuaManager), typeof(SoundManager), typeof(AutoLoadADS)));
+        var ads = AutoLoadADS.Instance;
+        ads.initADS();
+        Assert.False(ads.hasADS());
+        Host.Frames(3);
+        Assert.True(ads.hasADS());
+        return ads;
+    }
+
+    [Fact]
+    public void AnAdGetsReadyAfterInitAndARewardedCloseCallsTheSuccessFunctionAFrameLaterThenLoadsTheNext()
+    {
+        var ads = ReadyAds();
+
+        Assert.True(ads.playADS("R.ok", "R.no"));
+        Assert.True(ads.isPlaying());
+        Host.Frames(4);
+        Assert.Equal("", LuaTests.Report());
+        Host.Step();
+        Assert.Equal("ok", LuaTests.Report());
+
+        Host.Frames(2);
+        Assert.True(ads.hasADS());
+        Assert.False(ads.isPlaying());
+    }
+
+    [Fact]
+    public void AnUnrewardedCloseCallsTheFailedFunctionAndWithNoAdReadyPlayADSShowsNothing()
+    {
+        var ads = ReadyAds();
+
+        UpArpuRewardedVideo.Instance.closeNextUnrewarded();
+        Assert.True(ads.playADS("R.ok", "R.no"));
+        Assert.False(ads.playADS("R.ok", "R.no"));
+        Host.Frames(6);
+
+        Assert.Equal("no", LuaTests.Report());
+    }
+
+    [Fact]
+    public void EachTopOnButtonPlaysItsPlacementAndOnlyARewardedCloseReachesLua()
+    {
+        LuaTests.Build(() =>
+        {
+            foreach (string name in new[] { "111", "222", "333" })
+                new GameObject(name, typeof(Button));
+            new GameObject("TopOn", typeof(LuaManager), typeof(SoundManager), typeof(TopOnManager));
+        });
+
+        UpArpuRewardedVideo.Instance.closeNextUnrewarded();
+        Host.Click(GameObject.Find("111"));
+        Host.Frames(8);
+        Assert.Equal("", LuaTests.Report());
+
+        foreach (string n in new[] { "1", "2", "3" })
+        {
+            Host.Click(GameObject.Find(n + n + n));
+            Host.Frames(8);
+            Assert.Equal("CloseUpArpuVideo " + n, LuaTests.Report());
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ChapterTests
+{
+    [Fact]
+    public void TheChapterMapBuildsAButtonAChapterLockedUntilItsUnlockLevelThatPassesClicksToLua()
+    {
+        TestUtil.StartGame();
+        var map = ChapterMap(Scene.Text("chapters/chapter1.json"), Scene.Text("chapters/chapter2.json"));
+        Host.Step();
+
+        var bg = map.transform.Find("backGround");
+        var items = bg.GetComponentsInChildren<ChapterItem>();
+        Assert.Equal(new[] { 1, 2 }, items.Select(i => i.chapterIndex));
+        Assert.Equal(new Vector3(200, 0, 0), items[1].transform.localPosition);
+        Assert.Equal("Chapter 2", items[1].transform.Find("Text").GetComponent<Text>().text);
+        Assert.Same(map.sprites[1], items[1].transform.Find("unlock").GetComponent<Image>().sprite);
+        Assert.Equal("clouds", bg.GetChild(bg.childCount - 1).name);
+        Assert.Equal(new[] { false, true }, items.Select(Locked));
+
+        PlayerPrefs.SetInt("UnlockLevelIndex", 1);
+        map.gameObject.SetActive(false);
+        map.gameObject.SetActive(true);
+        Assert.True(Locked(items[1]));
+        PlayerPrefs.SetInt("UnlockLevelIndex", 2);
+        map.gameObject.SetActive(false);
+        map.gameObject.SetActive(true);
+        Assert.False(Locked(items[1]));
+
+        Assert.Contains("no Lua function ChapterUIMoudle.ChapterItemClick(2)", Log(() => Host.Click(items[1].gameObject)));
+    }
+
+    [Fact]
+    public void ALevelItemShowsItsNumberAndItsLockAndPassesClicksToLua()
+    {
+        TestUtil.StartGame();
+        PlayerPrefs.SetInt("UnlockLevelIndex", 1);
+        var holder = new GameObject("levels");
+        holder.SetActive(false);
+        var open = Level(holder, 2).gameObject;
+        var shut = Level(holder, 3).gameObject;
+        holder.SetActive(true);
+        Host.Step();
+
+        Assert.Equal("3", shut.transform.Find("Text").GetComponent<Text>().text);
+        Assert.True(open.transform.Find("unlock").gameObject.activeSelf);
+        Assert.False(open.transform.Find("lock").gameObject.activeSelf);
+        Assert.False(shut.transform.Find("unlock").gameObject.activeSelf);
+        Assert.True(shut.transform.Find("lock").gameObject.activeSelf);
+        Assert.Contains("no Lua function LevelModule.LevelItemClick(3)", Log(() => Host.Click(shut)));
+    }
+
+    [Fact]
+    public void AChapterItemWritesItsLevelsAndLinesInTheFormTheMapReadsBack()
+    {
+        TestUtil.StartGame();
+        var holder = new GameObject("editor");
+        holder.SetActive(false);
+        var item = Button(holder).GetComponent<ChapterItem>();
+        item.chapterIndex = 3;
+        item.transform.localPosition = new Vector3(10, 20, 0);
+        item.transform.Find("Text").GetComponent<Text>().text = "Deep";
+        item.transform.Find("unlock").GetComponent<Image>().sprite = Sprite.Create("chapter2", Vector2.one);
+        var chapter = item.chapter = holder.AddComponent<Chapter>();
+        chapter.levelItems = new List<LevelItem> { Level(holder, 6), Level(holder, 5) };
+        var line = Scene.Child(holder, "line", typeof(Image), typeof(LevelLine));
+        line.GetComponent<Image>().sprite = Sprite.Create("dash", Vector2.one);
+        chapter.levelLines = new List<LevelLine> { line.GetComponent<LevelLine>() };
+
+        string json = item.Serialize();
+        var config = JsonUtility.FromJson<ChapterItemConfig>(json);
+        Assert.Equal(6, config.lastLevelIndex);
+        var levels = config.levelItemConfig.Split('|', StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(new[] { 5, 6 }, levels.Select(l => JsonUtility.FromJson<LevelItemConfig>(l).levelIndex));
+        Assert.Equal("dash", JsonUtility.FromJson<LevelLineConfig>(config.levelLineConfig.TrimEnd('|')).imgName);
+
+        var map = ChapterMap(new TextAsset(json));
+        Host.Step();
+        var back = map.transform.Find("backGround").GetComponentInChildren<ChapterItem>();
+        Assert.Equal(3, back.chapterIndex);
+        Assert.Equal(new Vector3(10, 20, 0), back.transform.localPosition);
+        Assert.Equal("Deep", back.transform.Find("Text").GetComponent<Text>().text);
+        Assert.Same(map.sprites[1], back.transform.Find("unlock").GetComponent<Image>().sprite);
+    }
+
+    [Fact]
+    public void ALevelWrittenFromSignsIsBuiltBackWithItsIdsPositionsMoversRevivePointsAndLayoutOrder()
+    {
+        TestUtil.StartGame();
+        var holder = new GameObject("editor");
+        holder.SetActive(false);
+        var ground = Sign(holder, "ground", new Vector3(1, 2, 0));
+        var plate = ground.transform.Find("plate").gameObject;
+        var right = plate.AddComponent<ImoveRight>();
+        right.moveXVla = 1.5f;
+        right.moveTime = 3;
+        plate.GetComponent<layout>().layoutIndex = 7;
+        ground.transform.Find("resetPos").GetComponent<Revive>().isEnable = true;
+        Scene.Child(plate, "resetPos (1)", typeof(Revive)).GetComponent<Revive>().isEnable = true;
+        var buoy = Sign(holder, "Lifebuoy", new Vector3(4, -1, 0));
+        var up = buoy.transform.Find("plate").gameObject.AddComponent<TriggerMoveUp>();
+        up.moveYVla = 2;
+        var level = new mapConfig(2, ground.GetComponent<sign>(), buoy.GetComponent<sign>());
+        var text = new TextAsset(JsonUtility.ToJson(level));
+        text.name = "level1";
+        MapGeneration.Instance.texts = new[] { text };
+
+        MapGeneration.Instance.loadlevels(2);
+        Host.Frames(2);
+
+        var built = Map.Instance.transform;
+        Assert.Equal("bg_2", built.name);
+        Assert.Equal(new[] { "ground", "Lifebuoy" }, built.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(new Vector3(4, -1, 0), built.GetChild(1).position);
+        var builtPlate = built.GetChild(0).Find("plate");
+        Assert.Equal((1.5f, 3f), (builtPlate.GetComponent<ImoveRight>().moveXVla, builtPlate.GetComponent<ImoveRight>().moveTime));
+        Assert.Equal(7, builtPlate.GetComponent<SpriteRenderer>().sortingOrder);
+        Assert.True(built.GetChild(0).Find("resetPos").GetComponent<Revive>().isEnable);
+        Assert.True(builtPlate.GetComponentInChildren<Revive>().isEnable);
+        var lift = built.GetChild(1).Find("plate").GetComponents<ImoveUp>();
+        Assert.Equal(2f, Assert.IsType<TriggerMoveUp>(Assert.Single(lift)).moveYVla);
+    }
+
+    static GameObject Sign(GameObject holder, string id, Vector3 at)
+    {
+        var go = UnityEngine.Object.Instantiate(MapGeneration.Instance.gos.First(g => g.name == id), holder.transform);
+        go.name = id;
+        go.transform.position = at;
+        go.AddComponent<sign>();
+        return go;
+    }
+
+    static ChapterGeneration ChapterMap(params TextAsset[] texts)
+    {
+        var root = new GameObject("ChapterUI", typeof(RectTransform));
+        root.SetActive(false);
+        Scene.Child(Scene.Child(root, "backGround", typeof(RectTransform)), "clouds");
+        Button(root).SetActive(false);
+        var map = root.AddComponent<ChapterGeneration>();
+        map.textAssets = texts;
+        map.sprites = new[] { Sprite.Create("chapter1", Vector2.one), Sprite.Create("chapter2", Vector2.one) };
+        root.SetActive(true);
+        return map;
+    }
+
+    static GameObject Button(GameObject parent)
+    {
+        var item = Scene.Child(parent, "ChapterItem", typeof(RectTransform), typeof(ChapterItem));
+        Scene.Child(item, "unlock", typeof(Image));
+        Scene.Child(item, "lock");
+        Scene.Child(item, "Text", typeof(Text));
+        return item;
+    }
+
+    static LevelItem Level(GameObject parent, int index)
+    {
+        var go = Scene.Child(parent, "level" + index, typeof(RectTransform));
+        Scene.Child(go, "unlock");
+        Scene.Child(go, "lock");
+        Scene.Child(go, "Text", typeof(Text));
+        var level = go.AddComponent<LevelItem>();
+        level.levelIndex = index;
+        return level;
+    }
+
+    static bool Locked(ChapterItem item)
+    {
+        return item.transform.Find("lock").gameObject.activeSelf;
+    }
+
+    static string Log(Action act)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+}
