@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     /// <summary>A running animation of one target.</summary>
     public abstract class Tween
@@ -41,8 +41,6 @@ namespace DG.Tweening
         internal abstract void Capture();
         /// <summary>Puts the target at fraction t (0 start, 1 end) of the current loop.</summary>
         internal abstract void Set(float t);
-        /// <summary>Incremental loops: the next loop starts where this one ended.</summary>
-        internal abstract void Shift();
 
         static void Update()
         {
@@ -85,10 +83,6 @@ namespace DG.Tweening
                     break;
                 }
                 elapsed -= duration;
-                if (loopType == LoopType.Incremental)
-                {
-                    Shift();
-                }
             }
             float f = duration > 0f ? elapsed / duration : 0f;
             Set(loopType == LoopType.Yoyo && completedLoops % 2 == 1 ? 1f - f : f);
@@ -102,7 +96,7 @@ namespace DG.Tweening
         readonly Action<Vector3> setter;
         readonly bool snapping;
         Vector3 startValue;
-        Vector3 endValue;
+        readonly Vector3 endValue;
 
         internal Tweener(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter,
             Vector3 endValue, bool snapping = false) : base(target, duration)
@@ -122,14 +116,6 @@ namespace DG.Tweening
         {
             setter(new Vector3(Lerp(startValue.x, endValue.x, t), Lerp(startValue.y, endValue.y, t),
                 Lerp(startValue.z, endValue.z, t)));
-        }
-
-        internal override void Shift()
-        {
-            Vector3 change = new Vector3(endValue.x - startValue.x, endValue.y - startValue.y,
-                endValue.z - startValue.z);
-            startValue = endValue;
-            endValue = new Vector3(endValue.x + change.x, endValue.y + change.y, endValue.z + change.z);
         }
 
         float Lerp(float a, float b, float t)
@@ -175,7 +161,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        /// <summary>loops -1 repeats forever; Yoyo runs back and forth, Incremental goes on from each end.</summary>
+        /// <summary>loops -1 repeats forever; Yoyo runs back and forth.</summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             t.loops = loops;

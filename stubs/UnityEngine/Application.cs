@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Application, Screen, LayerMask and AndroidJavaClass, and placeholders that let
 // `using UnityEngine.SceneManagement;` and `using UnityEngine.Rendering;` compile.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,8 +21,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork,
     }
 
     /// <summary>A fixed portrait phone screen.</summary>
@@ -33,38 +30,19 @@ namespace UnityEngine
         public static int height => 1920;
     }
 
-    /// <summary>Layer names, from the table the host fills (Host.SetLayer).</summary>
+    /// <summary>Layer numbers by name, from the table the host fills (Host.SetLayer).</summary>
     public struct LayerMask
     {
         /// <summary>The layer's number; -1 when no layer has that name.</summary>
         public static int NameToLayer(string layerName)
         {
-            return layerName != null && Host.layers.TryGetValue(layerName, out int layer) ? layer : -1;
-        }
-
-        /// <summary>The layer's name; "" when the layer has none.</summary>
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in Host.layers)
-            {
-                if (pair.Value == layer)
-                {
-                    return pair.Key;
-                }
-            }
-            return "";
+            return Host.layers.TryGetValue(layerName, out int layer) ? layer : -1;
         }
     }
 
     /// <summary>A Java class on Android; declared only, nothing calls into it.</summary>
     public class AndroidJavaClass
     {
-        public AndroidJavaClass(string className)
-        {
-            this.className = className;
-        }
-
-        public string className { get; }
     }
 }
 

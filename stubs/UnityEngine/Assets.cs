@@ -11,18 +11,12 @@ namespace UnityEngine
     /// <summary>A text file asset.</summary>
     public class TextAsset : Object
     {
-        private readonly string content;
-
         public TextAsset(string text)
         {
-            content = text ?? "";
+            this.text = text;
         }
 
-        public string text => content;
-
-        public byte[] bytes => Encoding.UTF8.GetBytes(content);
-
-        public override string ToString() => content;
+        public string text { get; }
     }
 
     /// <summary>A sprite: a name and a size in pixels, no image.</summary>
@@ -44,23 +38,19 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An audio clip: its length and format, no samples.</summary>
+    /// <summary>An audio clip: its length, no samples.</summary>
     public class AudioClip : Object
     {
         private AudioClip()
         {
         }
 
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-
         /// <summary>Length in seconds.</summary>
-        public float length => frequency > 0 ? samples / (float)frequency : 0f;
+        public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, length = lengthSamples / (float)frequency };
         }
     }
 
@@ -68,7 +58,6 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         private readonly HashSet<string> assetNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        private bool unloaded;
 
         private AssetBundle()
         {
@@ -80,7 +69,7 @@ namespace UnityEngine
             string text;
             try
             {
-                if (binary == null || Array.IndexOf(binary, (byte)0) >= 0)
+                if (Array.IndexOf(binary, (byte)0) >= 0)
                 {
                     throw new InvalidDataException();
                 }
@@ -106,7 +95,7 @@ namespace UnityEngine
         /// <summary>The named asset when this bundle holds it (names compare ignoring case), else null.</summary>
         public Object LoadAsset(string name)
         {
-            if (unloaded || name == null || !assetNames.Contains(name))
+            if (!assetNames.Contains(name))
             {
                 return null;
             }
@@ -116,12 +105,6 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object
         {
             return LoadAsset(name) as T;
-        }
-
-        /// <summary>The bundle serves nothing afterwards. The assets stay: they are the host's, shared by every bundle.</summary>
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            unloaded = true;
         }
     }
 
@@ -150,9 +133,8 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             const string scheme = "file://";
-            if (url == null || !url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
+            if (!url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
             {
                 error = "Cannot connect to destination host: only file:// URLs are served (" + url + ")";
             }
@@ -176,8 +158,6 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; }
-
         public bool isDone => Time.frameCount > frame;
 
         /// <summary>1 once done.</summary>
@@ -186,24 +166,8 @@ namespace UnityEngine
         /// <summary>null when the file was read.</summary>
         public string error { get; private set; }
 
-        /// <summary>The file's bytes; empty when it could not be read.</summary>
-        public byte[] bytes => data ?? Array.Empty<byte>();
-
-        /// <summary>The bytes as UTF-8 text (a byte order mark dropped).</summary>
-        public string text
-        {
-            get
-            {
-                if (data == null)
-                {
-                    return "";
-                }
-                using (var reader = new StreamReader(new MemoryStream(data), Encoding.UTF8, true))
-                {
-                    return reader.ReadToEnd();
-                }
-            }
-        }
+        /// <summary>The file's bytes; null when it could not be read.</summary>
+        public byte[] bytes => data;
 
         public override bool keepWaiting => !isDone;
 

@@ -122,8 +122,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Host.ScheduleInvoke(this, methodName, Time.time + time); }
 
-        public void CancelInvoke() { Host.CancelInvokes(this); }
-
         internal override void Deactivate()
         {
             base.Deactivate();
@@ -359,27 +357,12 @@ namespace UnityEngine
             return !path.StartsWith("/") || t == null;
         }
 
-        List<Transform> Siblings { get { return parentValue != null ? parentValue.children : null; } }
-
         public void SetAsLastSibling()
         {
-            var siblings = Siblings;
-            if (siblings == null) return;
-            siblings.Remove(this);
-            siblings.Add(this);
+            if (parentValue == null) return;
+            parentValue.children.Remove(this);
+            parentValue.children.Add(this);
         }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetSiblingIndex(int index)
-        {
-            var siblings = Siblings;
-            if (siblings == null) return;
-            siblings.Remove(this);
-            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-        }
-
-        public int GetSiblingIndex() { return Siblings == null ? 0 : Siblings.IndexOf(this); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }

@@ -27,20 +27,12 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return Edge(buttons, button).down == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return Edge(buttons, button).up == Time.frameCount; }
-        public static bool GetMouseButton(int button) { return Held(Edge(buttons, button)); }
         public static bool GetKeyDown(KeyCode key) { return Edge(keys, key).down == Time.frameCount; }
-        public static bool GetKeyUp(KeyCode key) { return Edge(keys, key).up == Time.frameCount; }
-        public static bool GetKey(KeyCode key) { return Held(Edge(keys, key)); }
 
         static (int down, int up) Edge<T>(Dictionary<T, (int, int)> table, T key)
         {
             (int, int) edge;
             return table.TryGetValue(key, out edge) ? edge : (-1, -1);
-        }
-
-        static bool Held((int down, int up) edge)
-        {
-            return edge.down >= 0 && edge.down <= Time.frameCount && (edge.up < edge.down || edge.up > Time.frameCount);
         }
     }
 
@@ -132,22 +124,13 @@ namespace UnityEngine
 
         internal static void CancelInvokes(MonoBehaviour owner) { invokes.RemoveAll(i => i.owner == owner); }
 
-        // Input set by the host; an edge shows in the next frame stepped.
-        public static void SetMouseButton(int button, bool down) { Press(Input.buttons, button, down); }
-
-        public static void SetKey(KeyCode key, bool down) { Press(Input.keys, key, down); }
+        /// <summary>The key goes down in the next frame stepped.</summary>
+        public static void PressKey(KeyCode key) { Input.keys[key] = (Time.frameCount + 1, -1); }
 
         /// <summary>Mouse button 0 goes down in the next frame and up in the one after.</summary>
         public static void Tap()
         {
             Input.buttons[0] = (Time.frameCount + 1, Time.frameCount + 2);
-        }
-
-        static void Press<T>(Dictionary<T, (int down, int up)> table, T key, bool down)
-        {
-            (int down, int up) edge;
-            if (!table.TryGetValue(key, out edge)) edge = (-1, -1);
-            table[key] = down ? (Time.frameCount + 1, edge.up) : (edge.down, Time.frameCount + 1);
         }
 
         // Assets that Resources and asset bundles serve, by name or path.

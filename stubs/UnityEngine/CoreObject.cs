@@ -65,12 +65,6 @@ namespace UnityEngine
             Host.ScheduleDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!obj) return;
-            DestroyNow(obj);
-        }
-
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;

@@ -4,68 +4,45 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        // The host passes null: no input module or selection is kept.
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        // No input module or selection is kept, so the event system is not needed.
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -78,13 +55,9 @@ namespace UnityEngine.EventSystems
         /// <summary>Movement since the last event.</summary>
         public Vector2 delta { get; set; }
 
-        public InputButton button { get; set; }
-
         public GameObject pointerPress { get; set; }
 
         public GameObject pointerEnter { get; set; }
-
-        public int clickCount { get; set; }
     }
 
     /// <summary>What a raycast hit; only the object is kept.</summary>
@@ -118,15 +91,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
-            set
-            {
-                int index = m_EventSystems.IndexOf(value);
-                if (index >= 0)
-                {
-                    m_EventSystems.RemoveAt(index);
-                    m_EventSystems.Insert(0, value);
-                }
-            }
         }
 
         protected override void OnEnable()
@@ -139,12 +103,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystems.Remove(this);
             base.OnDisable();
-        }
-
-        /// <summary>True while the host has the pointer over a UI object.</summary>
-        public bool IsPointerOverGameObject()
-        {
-            return Host.pointerOverUI != null;
         }
 
         /// <summary>Clears the list, then adds the UI object the host has the pointer over, if any.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners only.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -7,69 +6,37 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listener list shared by the UnityEvent forms.</summary>
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        private readonly List<Delegate> m_Calls = new List<Delegate>();
+        private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
-        protected void AddCall(Delegate call)
+        public void AddListener(UnityAction call)
         {
             m_Calls.Add(call);
         }
 
-        /// <summary>Removes every registration of the same target and method.</summary>
-        protected void RemoveCall(Delegate call)
-        {
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
-        /// <summary>A copy, so listeners added or removed while invoking take effect on the next Invoke.</summary>
-        protected Delegate[] GetCalls()
-        {
-            return m_Calls.ToArray();
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-    }
-
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call)
-        {
-            AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
+        /// <summary>Calls a copy of the listeners, so one added while invoking is called on the next Invoke.</summary>
         public void Invoke()
         {
-            foreach (Delegate call in GetCalls())
-                ((UnityAction)call)();
+            foreach (UnityAction call in m_Calls.ToArray())
+                call();
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
+        private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+
         public void AddListener(UnityAction<T0> call)
         {
-            AddCall(call);
+            m_Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
+        /// <summary>Calls a copy of the listeners, so one added while invoking is called on the next Invoke.</summary>
         public void Invoke(T0 arg0)
         {
-            foreach (Delegate call in GetCalls())
-                ((UnityAction<T0>)call)(arg0);
+            foreach (UnityAction<T0> call in m_Calls.ToArray())
+                call(arg0);
         }
     }
 }

@@ -24,10 +24,8 @@ namespace UnityEngine
             DateParseHandling = DateParseHandling.None,
         });
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        /// <summary>The object's serialized fields as JSON; "" for null. prettyPrint indents by four spaces.</summary>
-        public static string ToJson(object obj, bool prettyPrint)
+        /// <summary>The object's serialized fields as JSON, not indented; "" for null.</summary>
+        public static string ToJson(object obj)
         {
             if (obj == null || (obj is Object o && o == null))
             {
@@ -36,58 +34,35 @@ namespace UnityEngine
             var sw = new StringWriter();
             using (var writer = new JsonTextWriter(sw))
             {
-                writer.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-                writer.Indentation = 4;
                 serializer.Serialize(writer, obj);
             }
             return sw.ToString();
         }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
         /// <summary>A new instance made without calling a constructor, its fields read from json.</summary>
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
             if (string.IsNullOrEmpty(json))
             {
-                return null;
+                return default;
             }
-            if (typeof(Object).IsAssignableFrom(type))
+            if (typeof(Object).IsAssignableFrom(typeof(T)))
             {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
             }
-            object result = RuntimeHelpers.GetUninitializedObject(type);
-            Populate(json, result);
-            return result;
-        }
-
-        /// <summary>Reads json into the existing object's fields; fields the json lacks keep their values.</summary>
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            }
-            if (string.IsNullOrEmpty(json))
-            {
-                return;
-            }
-            Populate(json, objectToOverwrite);
-        }
-
-        private static void Populate(string json, object target)
-        {
+            object result = RuntimeHelpers.GetUninitializedObject(typeof(T));
             try
             {
                 using (var reader = new JsonTextReader(new StringReader(json)))
                 {
-                    serializer.Populate(reader, target);
+                    serializer.Populate(reader, result);
                 }
             }
             catch (JsonException e)
             {
                 throw new ArgumentException("JSON parse error: " + e.Message, e);
             }
+            return (T)result;
         }
 
         /// <summary>Whether Unity serializes a field of this type.</summary>

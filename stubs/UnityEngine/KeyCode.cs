@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.KeyCode: the keys the scripts read (values as in Unity), plus None.
+// Stand-in for UnityEngine.KeyCode: the keys the scripts read (values as in Unity).
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         A = 97,
         RightArrow = 275,
         LeftArrow = 276,

@@ -20,36 +20,9 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
         public static Vector2 up => new Vector2(0f, 1f);
-        public static Vector2 down => new Vector2(0f, -1f);
-        public static Vector2 left => new Vector2(-1f, 0f);
         public static Vector2 right => new Vector2(1f, 0f);
 
         public float sqrMagnitude => x * x + y * y;
-        public float magnitude => MathF.Sqrt(sqrMagnitude);
-
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1E-05f ? this / m : zero;
-            }
-        }
-
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
-        /// <summary>Interpolates from a to b; t is clamped to [0, 1].</summary>
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -98,23 +71,10 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => MathF.Sqrt(sqrMagnitude);
-
-        public Vector3 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1E-05f ? this / m : zero;
-            }
-        }
 
         public void Set(float newX, float newY, float newZ)
         {
@@ -131,9 +91,6 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-        /// <summary>Component-wise product.</summary>
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -206,7 +163,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap(float degrees)
@@ -278,8 +234,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static bool operator ==(Color lhs, Color rhs) => lhs.Equals(rhs);
         public static bool operator !=(Color lhs, Color rhs) => !lhs.Equals(rhs);
@@ -308,12 +262,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 position
-        {
-            get => new Vector2(x, y);
-            set { x = value.x; y = value.y; }
-        }
-
         public Vector2 size
         {
             get => new Vector2(width, height);
@@ -335,10 +283,8 @@ namespace UnityEngine
     /// <summary>Float math helpers.</summary>
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
@@ -349,49 +295,27 @@ namespace UnityEngine
 
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
 
         public static float Floor(float f) => MathF.Floor(f);
         public static float Ceil(float f) => MathF.Ceiling(f);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
-        /// <summary>Halves round to the even integer, as in Unity.</summary>
-        public static int RoundToInt(float f) => (int)MathF.Round(f);
-
-        /// <summary>Interpolates from a to b; t is clamped to [0, 1].</summary>
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        /// <summary>True when a and b are equal within a small relative tolerance.</summary>
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
     }
 
-    /// <summary>Random numbers from one shared System.Random; InitState reseeds it.</summary>
+    /// <summary>Random numbers from one shared System.Random.</summary>
     public static class Random
     {
-        private static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
+        private static readonly System.Random rng = new System.Random();
 
         /// <summary>An int in [min, max); min when max is not above min.</summary>
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-
-        /// <summary>A float in [min, max], both ends included.</summary>
-        public static float Range(float min, float max) => min + (max - min) * value;
-
-        /// <summary>A float in [0, 1], both ends included.</summary>
-        public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
 
         /// <summary>A point inside (or on) the circle of radius 1.</summary>
         public static Vector2 insideUnitCircle
         {
             get
             {
-                float radius = MathF.Sqrt(value);
+                float radius = MathF.Sqrt((float)rng.NextDouble());
                 float angle = (float)(rng.NextDouble() * 2.0 * Math.PI);
                 return new Vector2(radius * MathF.Cos(angle), radius * MathF.Sin(angle));
             }

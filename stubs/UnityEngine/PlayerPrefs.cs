@@ -5,18 +5,13 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        // Each key holds an int, a float or a string; a getter of another type gives its default.
+        // Each key holds an int or a string; a getter of the other type gives its default.
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static int GetInt(string key, int defaultValue = 0) =>
             values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
         public static void SetInt(string key, int value) => values[key] = value;
-
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
-        public static void SetFloat(string key, float value) => values[key] = value;
 
         public static string GetString(string key, string defaultValue = "") =>
             values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -25,13 +20,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteKey(string key) => values.Remove(key);
-
         public static void DeleteAll() => values.Clear();
-
-        /// <summary>Nothing to write: the values live in memory only.</summary>
-        public static void Save()
-        {
-        }
     }
 }

@@ -9,18 +9,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         public RectTransform rectTransform
@@ -29,11 +22,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
@@ -60,7 +49,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = string.Empty;
 
@@ -72,23 +61,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public virtual bool IsInteractable()
-        {
-            return m_Interactable;
-        }
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -100,21 +73,16 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
-        /// <summary>A left click on an active, interactable button invokes onClick.</summary>
+        /// <summary>A click (the host delivers it to an active, enabled button) invokes onClick.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            if (!IsActive() || !IsInteractable())
-                return;
             m_OnClick.Invoke();
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : UIBehaviour
     {
         [SerializeField] private string m_Text = string.Empty;
 
@@ -126,7 +94,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : UIBehaviour, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool>
         {
@@ -141,7 +109,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         /// <summary>Setting it registers with the new group while active.</summary>
@@ -153,17 +120,12 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// A change fires onValueChanged. Switching on turns the group's other toggles off; switching off the
-        /// group's only toggle that is on is refused (it stays on) unless the group allows switch-off.
+        /// group's only toggle that is on is refused (it stays on).
         /// </summary>
         public bool isOn
         {
             get { return m_IsOn; }
             set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
         }
 
         internal void Set(bool value, bool sendCallback)
@@ -173,7 +135,7 @@ namespace UnityEngine.UI
             m_IsOn = value;
             if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn || !m_Group.AnyTogglesOn())
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this, sendCallback);
@@ -209,29 +171,17 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        /// <summary>A left click on an active, interactable toggle flips isOn.</summary>
+        /// <summary>A click (the host delivers it to an active, enabled toggle) flips isOn.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            if (!IsActive() || !IsInteractable())
-                return;
             isOn = !isOn;
         }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
-
         // Toggles that are active and name this group.
         private readonly System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
-
-        public bool allowSwitchOff
-        {
-            get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
-        }
 
         public void RegisterToggle(Toggle toggle)
         {
@@ -261,10 +211,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
+    public class Scrollbar : UIBehaviour
     {
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
 
         /// <summary>Kept within 0..1.</summary>
         public float value
@@ -272,116 +221,22 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set { m_Value = Mathf.Clamp01(value); }
         }
-
-        /// <summary>Kept within 0..1.</summary>
-        public float size
-        {
-            get { return m_Size; }
-            set { m_Size = Mathf.Clamp01(value); }
-        }
     }
 
-    public class Slider : Selectable
+    /// <summary>Declared only: the scripts hold one but read or set nothing on it.</summary>
+    public class Slider : UIBehaviour
     {
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; this.value = m_Value; }
-        }
-
-        /// <summary>Kept within minValue..maxValue.</summary>
-        public float value
-        {
-            get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
-        }
     }
 
-    /// <summary>
-    /// Scroll position as state. Setting it moves content by the part of its size the view cannot show
-    /// (content's left edge at the view's left for x = 0, its top edge at the view's top for y = 1) and
-    /// sets the horizontal scrollbar's value.
-    /// </summary>
+    /// <summary>Scroll position as state: x = 0 is the content's left end, y = 1 its top; no content is moved.</summary>
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private RectTransform m_Content;
-        [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private float m_HorizontalNormalizedPosition;
-        [SerializeField] private float m_VerticalNormalizedPosition = 1f;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-
-        public Scrollbar horizontalScrollbar
-        {
-            get { return m_HorizontalScrollbar; }
-            set { m_HorizontalScrollbar = value; }
-        }
+        [SerializeField] private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
         public Vector2 normalizedPosition
         {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                horizontalNormalizedPosition = value.x;
-                verticalNormalizedPosition = value.y;
-            }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_HorizontalNormalizedPosition; }
-            set
-            {
-                m_HorizontalNormalizedPosition = value;
-                float hidden = HiddenSize().x;
-                if (hidden > 0f)
-                {
-                    Vector2 position = m_Content.anchoredPosition;
-                    position.x = -value * hidden;
-                    m_Content.anchoredPosition = position;
-                }
-                if (m_HorizontalScrollbar != null)
-                    m_HorizontalScrollbar.value = value;
-            }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_VerticalNormalizedPosition; }
-            set
-            {
-                m_VerticalNormalizedPosition = value;
-                float hidden = HiddenSize().y;
-                if (hidden > 0f)
-                {
-                    Vector2 position = m_Content.anchoredPosition;
-                    position.y = (1f - value) * hidden;
-                    m_Content.anchoredPosition = position;
-                }
-            }
-        }
-
-        // Content size minus view size; zero without content.
-        private Vector2 HiddenSize()
-        {
-            RectTransform view = transform as RectTransform;
-            if (m_Content == null || view == null)
-                return Vector2.zero;
-            return m_Content.sizeDelta - view.sizeDelta;
+            get { return m_NormalizedPosition; }
+            set { m_NormalizedPosition = value; }
         }
     }
 }

@@ -6,11 +6,8 @@ namespace XLua
     [AttributeUsage(AttributeTargets.Method)]
     public class MonoPInvokeCallbackAttribute : Attribute
     {
-        public Type type;
-
         public MonoPInvokeCallbackAttribute(Type t)
         {
-            type = t;
         }
     }
 }
