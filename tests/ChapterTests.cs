@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,7 +32,7 @@ public class ChapterTests
         map.gameObject.SetActive(true);
         Assert.False(Locked(items[1]));
 
-        Assert.Contains("no Lua function ChapterUIMoudle.ChapterItemClick(2)", Log(() => Host.Click(items[1].gameObject)));
+        Assert.Contains("no Lua function ChapterUIMoudle.ChapterItemClick(2)", TestUtil.Log(() => Host.Click(items[1].gameObject)));
     }
 
     [Fact]
@@ -53,7 +52,7 @@ public class ChapterTests
         Assert.False(open.transform.Find("lock").gameObject.activeSelf);
         Assert.False(shut.transform.Find("unlock").gameObject.activeSelf);
         Assert.True(shut.transform.Find("lock").gameObject.activeSelf);
-        Assert.Contains("no Lua function LevelModule.LevelItemClick(3)", Log(() => Host.Click(shut)));
+        Assert.Contains("no Lua function LevelModule.LevelItemClick(3)", TestUtil.Log(() => Host.Click(shut)));
     }
 
     [Fact]
@@ -172,14 +171,5 @@ public class ChapterTests
     static bool Locked(ChapterItem item)
     {
         return item.transform.Find("lock").gameObject.activeSelf;
-    }
-
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(old); }
-        return log.ToString();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -35,23 +34,11 @@ public class LevelTests
     {
         ball fish = PlayTests.Level2();
         Assert.False(UIGameScene.Instance.curChapterIsUnLock(2));
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            PlayTests.Land(fish, "finish");
-            Assert.Contains("解锁了", log.ToString());
-            Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
-            Run(() => LoadLevel.Instance.StartLevel(1));
-            log.GetStringBuilder().Clear();
-            PlayTests.Land(ball.Instance, "finish");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.DoesNotContain("解锁了", log.ToString());
+        Assert.Contains("解锁了", TestUtil.Log(() => PlayTests.Land(fish, "finish")));
+        Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
+        Run(() => LoadLevel.Instance.StartLevel(1));
+        string replay = TestUtil.Log(() => PlayTests.Land(ball.Instance, "finish"));
+        Assert.DoesNotContain("解锁了", replay);
         Assert.Equal(2, PlayerPrefs.GetInt("UnlockLevelIndex"));
         Assert.Equal(1, PlayerPrefs.GetInt("currentIndex"));
         Assert.True(UIGameScene.Instance.curChapterIsUnLock(2));

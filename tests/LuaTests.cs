@@ -67,21 +67,14 @@ end
     public void AMissingFunctionAndANullNameOnlyLog()
     {
         Build(() => new GameObject("Lua", typeof(LuaManager)));
-        var console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
+        string output = TestUtil.Log(() =>
         {
             LuaManager.Instance.CallFunction("Nowhere.missing", "x", 1);
             LuaManager.Instance.CallFunction(null);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
 
-        Assert.Contains("Nowhere.missing", output.ToString());
-        Assert.Contains("no function name", output.ToString());
+        Assert.Contains("Nowhere.missing", output);
+        Assert.Contains("no function name", output);
     }
 
     [Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +20,7 @@ public class PrintAndCoinTests
         Assert.Equal("", text.text);
         Assert.False(Voice().isPlaying);
 
-        string log = Log(() =>
+        string log = TestUtil.Log(() =>
         {
             print.showAll();
             Assert.Equal("a", text.text);
@@ -32,7 +30,7 @@ public class PrintAndCoinTests
             print.printTextFinish();
             Host.Seconds(0.15f);
             Assert.Equal("abcde", text.text);
-            Assert.DoesNotContain("EnableTip_text", Log(() => Host.Seconds(0.1f)));
+            Assert.DoesNotContain("EnableTip_text", TestUtil.Log(() => Host.Seconds(0.1f)));
             Host.Seconds(0.15f);
         });
         Assert.Contains("no Lua function GameLoseModule.EnableTip_text()", log);
@@ -81,14 +79,5 @@ public class PrintAndCoinTests
     static AudioSource Voice()
     {
         return SoundManager.Instance.GetComponents<AudioSource>().Single(s => s.clip && s.clip.name == "voice");
-    }
-
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(old); }
-        return log.ToString();
     }
 }

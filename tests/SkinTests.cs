@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,7 +47,7 @@ public class SkinTests
         view.show(1, 1, "1|2");
         goldManager.Instance.setGold(1500);
 
-        string log = Log(() =>
+        string log = TestUtil.Log(() =>
         {
             view.StartLucky();
             Host.Seconds(1);
@@ -71,7 +70,7 @@ public class SkinTests
         view.show(1, 1, "1");
         goldManager.Instance.setGold(1500);
 
-        Assert.DoesNotContain("SkinModule", Log(() => { view.StartLucky(); Host.Seconds(6); }));
+        Assert.DoesNotContain("SkinModule", TestUtil.Log(() => { view.StartLucky(); Host.Seconds(6); }));
         Assert.Equal(1500, goldManager.Instance.getGold());
 
         var screen = view.transform.parent.gameObject;
@@ -138,14 +137,5 @@ public class SkinTests
     static bool[] Tabs(SkinScrollView view)
     {
         return view.toggleGroup.GetComponentsInChildren<Toggle>().Select(t => t.isOn).ToArray();
-    }
-
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(old); }
-        return log.ToString();
     }
 }

@@ -24,4 +24,14 @@ public static class TestUtil
         Host.Frames(30);
         return ball.Instance;
     }
+
+    /// <summary>What the game writes to the console while act runs (LuaManager names each Lua call it cannot make).</summary>
+    public static string Log(Action act)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
 }

@@ -46,10 +46,7 @@ namespace XLua
                 if (state.LoadString(chunk, chunkName) != LuaStatus.OK)
                     throw new LuaException(state.ToString(-1, false));
                 translator.Call(state, 0, -1);
-                object[] results = new object[state.GetTop() - top];
-                for (int i = 0; i < results.Length; i++)
-                    results[i] = translator.GetObject(state.Handle, top + 1 + i, typeof(object));
-                return results;
+                return translator.Results(state, top);
             }
             finally
             {

@@ -23,10 +23,7 @@ namespace XLua
                 for (int i = 0; i < count; i++)
                     translator.PushAny(state.Handle, args[i]);
                 translator.Call(state, count, -1);
-                object[] results = new object[state.GetTop() - top];
-                for (int i = 0; i < results.Length; i++)
-                    results[i] = translator.GetObject(state.Handle, top + 1 + i, typeof(object));
-                return results;
+                return translator.Results(state, top);
             }
             finally
             {

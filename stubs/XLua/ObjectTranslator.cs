@@ -143,6 +143,15 @@ return helpers
         /// Calls the function under the nargs arguments on the top in protected mode; leaves nresults
         /// results (-1: all). A Lua error becomes a LuaException carrying the message and traceback.
         /// </summary>
+        /// <summary>The values above top, as C# objects.</summary>
+        internal object[] Results(KLua state, int top)
+        {
+            object[] results = new object[state.GetTop() - top];
+            for (int i = 0; i < results.Length; i++)
+                results[i] = GetObject(state.Handle, top + 1 + i, typeof(object));
+            return results;
+        }
+
         internal void Call(KLua state, int nargs, int nresults)
         {
             int func = state.GetTop() - nargs;
