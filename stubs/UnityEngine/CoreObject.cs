@@ -127,7 +127,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, false);
+            var go = new GameObject(source.name);
             map[source] = go;
             go.layer = source.layer;
             go.tag = source.tag;
@@ -214,24 +214,21 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, true) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components)
-            {
-                if (t == typeof(RectTransform)) UseRectTransform();
-                else if (t != typeof(Transform)) AddComponent(t);
-            }
-            Wake();
-        }
-
-        internal GameObject(string name, bool wake)
+        public GameObject(string name)
         {
             this.name = name;
             transformValue = new Transform();
             Attach(transformValue);
             roots.Add(this);
+        }
+
+        /// <summary>Each component wakes as it is added, as AddComponent does.</summary>
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components)
+            {
+                if (t != typeof(Transform)) AddComponent(t);
+            }
         }
 
         internal static List<GameObject> Roots { get { return roots; } }
