@@ -140,6 +140,7 @@ public class LoadLevel : SingletonMono<LoadLevel>
     {
         CloseGame();
         currentIndex = index - 1;
+        isContinue = false;
         GenerationMap(currentIndex);//进入关卡
     }
 
@@ -150,6 +151,7 @@ public class LoadLevel : SingletonMono<LoadLevel>
         currentIndex++;
         currentIndex %= maxIndex;
         string resNmae = resName + currentIndex;
+        isContinue = false;
         GenerationMap(currentIndex);//进入关卡
     }
     public void ReStart()

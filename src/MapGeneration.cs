@@ -45,9 +45,8 @@ public class MapGeneration : SingletonMono<MapGeneration>
 
     public void loadlevels(int levelIndex, MyAction<Transform> callBack = null)
     {
-        // An index equal to maxIndex still passes this check; findLevelInfo then returns null for
-        // levels missing from the file.
-        if (levelIndex > SingletonMono<LoadLevel>.Instance.maxIndex)
+        // Indexes run from 0 to maxIndex - 1; findLevelInfo would return null past them.
+        if (levelIndex >= SingletonMono<LoadLevel>.Instance.maxIndex)
         {
             return;
         }

@@ -33,7 +33,7 @@ public class SoundManager : SingletonMono<SoundManager>
     }
 
     /// <summary>
-    /// Clip from Resources by name; a silent placeholder of that name when the art is missing.
+    /// Clip from Resources by name; null (nothing plays) when Resources has none.
     /// </summary>
     private AudioClip getClip(string name)
     {
@@ -42,10 +42,6 @@ public class SoundManager : SingletonMono<SoundManager>
         if (!clips.TryGetValue(name, out clip))
         {
             clip = Resources.Load<AudioClip>(name);
-            if (!clip)
-            {
-                clip = AudioClip.Create(name, 44100, 1, 44100, false);
-            }
             clips.Add(name, clip);
         }
         return clip;

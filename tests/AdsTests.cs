@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using UpArpuAds.Api;
 using Xunit;
 
@@ -49,12 +48,7 @@ public class AdsTests
     [Fact]
     public void EachTopOnButtonPlaysItsPlacementAndOnlyARewardedCloseReachesLua()
     {
-        LuaTests.Build(() =>
-        {
-            foreach (string name in new[] { "111", "222", "333" })
-                new GameObject(name, typeof(Button));
-            new GameObject("TopOn", typeof(LuaManager), typeof(SoundManager), typeof(TopOnManager));
-        });
+        LuaTests.Build(() => Scene.BuildAds());
 
         UpArpuRewardedVideo.Instance.closeNextUnrewarded();
         Host.Click(GameObject.Find("111"));

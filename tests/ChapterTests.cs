@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,15 +10,15 @@ public class ChapterTests
     public void TheChapterMapBuildsAButtonAChapterLockedUntilItsUnlockLevelThatPassesClicksToLua()
     {
         TestUtil.StartGame();
-        var map = ChapterMap(Scene.Text("chapters/chapter1.json"), Scene.Text("chapters/chapter2.json"));
-        Host.Step();
+        var map = ChapterGeneration.Instance;
+        Assert.Same(UIGameScene.Instance.transform, map.transform.parent);
 
         var bg = map.transform.Find("backGround");
         var items = bg.GetComponentsInChildren<ChapterItem>();
         Assert.Equal(new[] { 1, 2 }, items.Select(i => i.chapterIndex));
         Assert.Equal(new Vector3(200, 0, 0), items[1].transform.localPosition);
         Assert.Equal("Chapter 2", items[1].transform.Find("Text").GetComponent<Text>().text);
-        Assert.Same(map.sprites[1], items[1].transform.Find("unlock").GetComponent<Image>().sprite);
+        Assert.Equal("chapter2", items[1].transform.Find("unlock").GetComponent<Image>().sprite.name);
         Assert.Equal("clouds", bg.GetChild(bg.childCount - 1).name);
         Assert.Equal(new[] { false, true }, items.Select(Locked));
 
@@ -39,53 +38,46 @@ public class ChapterTests
     public void ALevelItemShowsItsNumberAndItsLockAndPassesClicksToLua()
     {
         TestUtil.StartGame();
-        PlayerPrefs.SetInt("UnlockLevelIndex", 1);
-        var holder = new GameObject("levels");
-        holder.SetActive(false);
-        var open = Level(holder, 2).gameObject;
-        var shut = Level(holder, 3).gameObject;
-        holder.SetActive(true);
-        Host.Step();
+        var levels = UIGameScene.Instance.GetComponentsInChildren<LevelItem>();
+        var open = levels[0].gameObject;
+        var shut = levels[1].gameObject;
 
-        Assert.Equal("3", shut.transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("2", shut.transform.Find("Text").GetComponent<Text>().text);
         Assert.True(open.transform.Find("unlock").gameObject.activeSelf);
         Assert.False(open.transform.Find("lock").gameObject.activeSelf);
         Assert.False(shut.transform.Find("unlock").gameObject.activeSelf);
         Assert.True(shut.transform.Find("lock").gameObject.activeSelf);
-        Assert.Contains("no Lua function LevelModule.LevelItemClick(3)", TestUtil.Log(() => Host.Click(shut)));
+        Assert.Contains("no Lua function LevelModule.LevelItemClick(2)", TestUtil.Log(() => Host.Click(shut)));
     }
 
     [Fact]
     public void AChapterItemWritesItsLevelsAndLinesInTheFormTheMapReadsBack()
     {
         TestUtil.StartGame();
-        var holder = new GameObject("editor");
-        holder.SetActive(false);
-        var item = Button(holder).GetComponent<ChapterItem>();
+        var map = ChapterGeneration.Instance;
+        var item = map.transform.Find("backGround").GetComponentsInChildren<ChapterItem>()[1];
         item.chapterIndex = 3;
         item.transform.localPosition = new Vector3(10, 20, 0);
         item.transform.Find("Text").GetComponent<Text>().text = "Deep";
-        item.transform.Find("unlock").GetComponent<Image>().sprite = Sprite.Create("chapter2", Vector2.one);
-        var chapter = item.chapter = holder.AddComponent<Chapter>();
-        chapter.levelItems = new List<LevelItem> { Level(holder, 6), Level(holder, 5) };
-        var line = Scene.Child(holder, "line", typeof(Image), typeof(LevelLine));
-        line.GetComponent<Image>().sprite = Sprite.Create("dash", Vector2.one);
-        chapter.levelLines = new List<LevelLine> { line.GetComponent<LevelLine>() };
+        var chapter = item.chapter = UIGameScene.Instance.GetComponentInChildren<Chapter>();
+        chapter.levelItems.Reverse();
 
         string json = item.Serialize();
         var config = JsonUtility.FromJson<ChapterItemConfig>(json);
-        Assert.Equal(6, config.lastLevelIndex);
-        var levels = config.levelItemConfig.Split('|', StringSplitOptions.RemoveEmptyEntries);
-        Assert.Equal(new[] { 5, 6 }, levels.Select(l => JsonUtility.FromJson<LevelItemConfig>(l).levelIndex));
-        Assert.Equal("dash", JsonUtility.FromJson<LevelLineConfig>(config.levelLineConfig.TrimEnd('|')).imgName);
+        Assert.Equal(2, config.lastLevelIndex);
+        var levels = config.levelItemConfig.Split('|', StringSplitOptions.RemoveEmptyEntries).Select(JsonUtility.FromJson<LevelItemConfig>);
+        Assert.Equal(new[] { 1, 2 }, levels.Select(l => l.levelIndex));
+        Assert.Equal(new Vector3(-200, 100, 0), levels.Last().pos);
+        Assert.Equal("line", JsonUtility.FromJson<LevelLineConfig>(config.levelLineConfig.TrimEnd('|')).imgName);
 
-        var map = ChapterMap(new TextAsset(json));
-        Host.Step();
-        var back = map.transform.Find("backGround").GetComponentInChildren<ChapterItem>();
+        map.textAssets = new[] { new TextAsset(json) };
+        map.Start();
+        var back = map.transform.Find("backGround").GetComponentsInChildren<ChapterItem>().Last();
+        Assert.NotSame(item, back);
         Assert.Equal(3, back.chapterIndex);
         Assert.Equal(new Vector3(10, 20, 0), back.transform.localPosition);
         Assert.Equal("Deep", back.transform.Find("Text").GetComponent<Text>().text);
-        Assert.Same(map.sprites[1], back.transform.Find("unlock").GetComponent<Image>().sprite);
+        Assert.Equal("chapter2", back.transform.Find("unlock").GetComponent<Image>().sprite.name);
     }
 
     [Fact]
@@ -109,6 +101,7 @@ public class ChapterTests
         var text = new TextAsset(JsonUtility.ToJson(level));
         text.name = "level1";
         MapGeneration.Instance.texts = new[] { text };
+        LoadLevel.Instance.maxIndex = 3;
 
         MapGeneration.Instance.loadlevels(2);
         Host.Frames(2);
@@ -133,39 +126,6 @@ public class ChapterTests
         go.transform.position = at;
         go.AddComponent<sign>();
         return go;
-    }
-
-    static ChapterGeneration ChapterMap(params TextAsset[] texts)
-    {
-        var root = new GameObject("ChapterUI", typeof(RectTransform));
-        root.SetActive(false);
-        Scene.Child(Scene.Child(root, "backGround", typeof(RectTransform)), "clouds");
-        Button(root).SetActive(false);
-        var map = root.AddComponent<ChapterGeneration>();
-        map.textAssets = texts;
-        map.sprites = new[] { Sprite.Create("chapter1", Vector2.one), Sprite.Create("chapter2", Vector2.one) };
-        root.SetActive(true);
-        return map;
-    }
-
-    static GameObject Button(GameObject parent)
-    {
-        var item = Scene.Child(parent, "ChapterItem", typeof(RectTransform), typeof(ChapterItem));
-        Scene.Child(item, "unlock", typeof(Image));
-        Scene.Child(item, "lock");
-        Scene.Child(item, "Text", typeof(Text));
-        return item;
-    }
-
-    static LevelItem Level(GameObject parent, int index)
-    {
-        var go = Scene.Child(parent, "level" + index, typeof(RectTransform));
-        Scene.Child(go, "unlock");
-        Scene.Child(go, "lock");
-        Scene.Child(go, "Text", typeof(Text));
-        var level = go.AddComponent<LevelItem>();
-        level.levelIndex = index;
-        return level;
     }
 
     static bool Locked(ChapterItem item)

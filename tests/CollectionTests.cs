@@ -16,7 +16,7 @@ public class CollectionTests
         CollectionUIScrollView.add(9100, "again", "icon", "again", 1, "tune");
         CollectionUIScrollView.unCollectionLock(9102, true.ToString());
         CollectionUIScrollView.unCollectionLock(9103, false.ToString());
-        var view = Collection();
+        var view = CollectionUIScrollView.Instance;
 
         view.ShowPropCollection();
 
@@ -54,7 +54,7 @@ public class CollectionTests
         CollectionUIScrollView.addSkin(9204, "late", "icon", "later", 4, "");
         CollectionUIScrollView.addSkin(9203, "fish", "icon", "fish", 3, "");
         CollectionUIScrollView.addSkin(9203, "fish", "icon", "fish", 3, "");
-        var view = Collection();
+        var view = CollectionUIScrollView.Instance;
 
         view.ShowSkipCollection();
 
@@ -76,32 +76,6 @@ public class CollectionTests
         Assert.Equal("9203", PlayerPrefs.GetString("UseingSkipKey"));
         Assert.Equal((true, false), (list.activeSelf, info.activeSelf));
         Assert.True(Shown(fish, "using"));
-    }
-
-    static CollectionUIScrollView Collection()
-    {
-        var root = new GameObject("collection");
-        root.SetActive(false);
-        var list = Scene.Child(root, "ScrollViewRoot", typeof(ScrollRect), typeof(SuperScrollView.DataSourceMgr), typeof(SuperScrollView.LeftToRightDemoScript));
-        Scene.Child(list, "Content");
-        var item = Scene.Child(list, "item");
-        Scene.Child(item, "name", typeof(Text));
-        Scene.Child(item, "icon", typeof(Image));
-        foreach (var mark in new[] { "lock", "new", "using" }) Scene.Child(item, mark);
-        item.SetActive(false);
-        Scene.Child(list, "leftBtn", typeof(Button));
-        Scene.Child(list, "rightBtn", typeof(Button));
-        var info = Scene.Child(root, "collectionInfoUI");
-        foreach (var text in new[] { "desText", "sure_text", "Text" }) Scene.Child(info, text, typeof(Text));
-        foreach (var image in new[] { "icon_image", "closeBtn" }) Scene.Child(info, image, typeof(Image));
-        Scene.Child(info, "sure_btn");
-        Scene.Child(info, "knowbg_image");
-        info.AddComponent<CollectionInfoUI>();
-        info.SetActive(false);
-        var view = root.AddComponent<CollectionUIScrollView>();
-        view.sprites = new[] { Sprite.Create("icon", Vector2.one) };
-        root.SetActive(true);
-        return view;
     }
 
     static GameObject[] Cells(GameObject list)

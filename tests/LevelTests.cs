@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelTests
@@ -13,20 +14,77 @@ public class LevelTests
     }
 
     [Fact]
-    public void ContinueSpawnsAtTheCheckpointReStartAtTheStartAndNextStartWrapsAtMaxIndex()
+    public void ContinueSpawnsAtTheCheckpointWhileReStartAndTheNextLevelAfterAWinSpawnAtTheStart()
     {
         ball fish = TestUtil.StartGame();
         PlayTests.Land(fish, "ground", 1);
+        var above = ReviveManager.Instance.getRevivePostion() + new Vector3(0, 0.8f, 0);
         Run(LoadLevel.Instance.Continue);
-        Assert.Equal(new Vector3(6, 1.3f, 0), ball.Instance.transform.position);
+        Assert.Equal(above, ball.Instance.transform.position);
         Run(LoadLevel.Instance.ReStart);
         Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
 
-        Run(() => LoadLevel.Instance.StartLevel(2));
+        Run(LoadLevel.Instance.Continue);
+        Assert.Equal(above, ball.Instance.transform.position);
+        PlayTests.Land(ball.Instance, "finish");
+        Run(LoadLevel.Instance.nextStart);
         Assert.Equal("bg_1", Map.Instance.name);
+        Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
         Run(LoadLevel.Instance.nextStart);
         Assert.Equal(0, LoadLevel.Instance.currentIndex);
         Assert.Equal("bg_0", Map.Instance.name);
+    }
+
+    [Fact]
+    public void TestModeLoadsTheTypedLevelByItsBundleOnceAndFromTheCacheAfter()
+    {
+        TestUtil.Reset();
+        Scene.Build(true);
+        Host.Frames(30);
+        var input = GameObject.Find("InputField_").GetComponent<InputField>();
+        var button = GameObject.Find("Button_");
+
+        input.text = "1";
+        Host.Click(button);
+        Host.Frames(30);
+        Assert.Equal("bg_1(Clone)", Map.Instance.name);
+        Assert.Equal(1, LoadLevel.Instance.currentIndex);
+        Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
+
+        var first = Map.Instance;
+        Host.Click(button);
+        Assert.NotSame(first, Map.Instance);
+        Assert.Equal("bg_1(Clone)", Map.Instance.name);
+        Host.Frames(30);
+        Assert.False(first);
+        Assert.Equal("1001(Clone)", ball.Instance.transform.parent.name);
+    }
+
+    [Fact]
+    public void AFishChosenInTheCollectionSpawnsOnTheNextLevelAndChanglePlayerSwapsItBack()
+    {
+        TestUtil.StartGame();
+        CollectionUIScrollView.setUsingSkip(1002);
+        Run(LoadLevel.Instance.nextStart);
+        Assert.Equal("1002(Clone)", ball.Instance.transform.parent.name);
+        Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
+
+        var chosen = ball.Instance;
+        Run(() => Map.Instance.ChanglePlayer("1001"));
+        Assert.False(chosen);
+        Assert.Equal("1001(Clone)", ball.Instance.transform.parent.name);
+    }
+
+    [Fact]
+    public void TheArrowKeysStepThroughTheLevelsAndStopAtTheLast()
+    {
+        TestUtil.StartGame();
+        Host.PressKey(KeyCode.RightArrow);
+        Host.Frames(30);
+        Assert.Equal("bg_1", Map.Instance.name);
+        Host.PressKey(KeyCode.RightArrow);
+        Host.Frames(30);
+        Assert.Equal("bg_1", Map.Instance.name);
     }
 
     [Fact]
@@ -63,28 +121,28 @@ public class LevelTests
     public void TheLayoutLineGivesMoversRevivePointsAndDrawOrder()
     {
         TestUtil.StartGame();
-        var mover = PlayTests.Plate("ground", 1).transform;
+        var mover = PlayTests.Plate("ground", 1).transform.parent;
         Host.Seconds(1);
-        Assert.InRange(mover.localPosition.x, 0.6f, 0.9f);
+        Assert.InRange(mover.localPosition.x, 6.6f, 6.9f);
         Host.Seconds(2);
-        Assert.InRange(mover.localPosition.x, 0.1f, 0.4f);
+        Assert.InRange(mover.localPosition.x, 6.1f, 6.4f);
         Assert.Equal(2, PlayTests.Plate("ground").GetComponent<SpriteRenderer>().sortingOrder);
         Assert.Equal(new[] { new Vector3(0, 0.5f, 0), new Vector3(6, 0.5f, 0) }, Map.Instance.revives);
-        Assert.True(mover.parent.Find("resetPos").GetComponent<Revive>().isEnable);
+        Assert.True(mover.Find("resetPos").GetComponent<Revive>().isEnable);
     }
 
     [Fact]
     public void ATriggerMoverMovesOnceWhenTheFishReachesIt()
     {
         ball fish = PlayTests.Level2();
-        var plate = PlayTests.Plate("ground", 1).transform;
+        var mover = PlayTests.Plate("ground", 1).transform.parent;
         Host.Seconds(1);
-        Assert.Equal(0, plate.localPosition.y);
+        Assert.Equal(0, mover.localPosition.y);
         fish.transform.position = new Vector3(15, 1, 0);
         Host.Seconds(1.1f);
-        Assert.Equal(1, plate.localPosition.y, 3);
+        Assert.Equal(1, mover.localPosition.y, 3);
         Host.Seconds(1);
-        Assert.Equal(1, plate.localPosition.y, 3);
+        Assert.Equal(1, mover.localPosition.y, 3);
     }
 
     [Fact]

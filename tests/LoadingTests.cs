@@ -92,6 +92,21 @@ public class LoadingTests
     }
 
     [Fact]
+    public void ABytesFileComesBackAsItWasWritten()
+    {
+        Setup();
+        string id = Guid.NewGuid().ToString("N");
+        Directory.CreateDirectory(Host.persistentDataPath);
+        File.WriteAllBytes(Path.Combine(Host.persistentDataPath, id), new byte[] { 1, 2, 3 });
+        var info = (BytesInfo)FileType.getInfoByType(3, new Dictionary<string, object> { { "id", id }, { "path", id } });
+
+        LoaderManager.instance().loadInfo(info, i => { });
+        Host.Frames(2);
+
+        Assert.Equal(new byte[] { 1, 2, 3 }, info.bytes);
+    }
+
+    [Fact]
     public void DesDecryptGivesBackWhatDesEncryptMadeWithTheSameKey()
     {
         string text = "{\"level\": 3, \"name\": \"鱼\"}";

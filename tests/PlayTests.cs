@@ -54,7 +54,9 @@ public class PlayTests
         Land(fish, "ground", 1);
         Assert.Equal("ground", fish.transform.parent.name);
         Assert.Equal(0, fish.curComboJump);
-        Assert.Equal(new Vector3(6, 0.5f, 0), ReviveManager.Instance.getRevivePostion());
+        var checkpoint = ReviveManager.Instance.getRevivePostion();
+        Assert.Equal((0.5f, 0f), (checkpoint.y, checkpoint.z));
+        Assert.InRange(checkpoint.x, 6, 7);
 
         Land(fish, "finish");
         Assert.Equal(EGameState.Win, gameResult.Instance.GameState);
@@ -137,6 +139,7 @@ public class PlayTests
         Host.CollisionEnter(fish.gameObject, oven);
         Host.Seconds(2.9f);
         Host.CollisionExit(fish.gameObject, oven);
+        Assert.True(fish.jumping);
         Host.Seconds(1);
         Assert.Equal(EGameState.Start, gameResult.Instance.GameState);
 

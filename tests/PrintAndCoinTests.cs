@@ -8,9 +8,9 @@ public class PrintAndCoinTests
     [Fact]
     public void AMessageIsTypedWithItsVoiceHurriedByPrintTextFinishThenEnablesTheTipAndHideSilencesIt()
     {
-        TestUtil.Reset();
-        new GameObject("managers", typeof(SoundManager), typeof(LuaManager));
-        var print = new GameObject("tip", typeof(Text), typeof(printText)).GetComponent<printText>();
+        TestUtil.StartGame();
+        Host.RegisterAsset(AudioClip.Create("voice", 44100, 1, 44100, false));
+        var print = printText.Instance;
         var text = print.GetComponent<Text>();
         print.addPrintData("voice", "abcde");
         print.showAll();
@@ -39,19 +39,14 @@ public class PrintAndCoinTests
     [Fact]
     public void ABurstMakesCoinsOverThePointScattersThemAndFliesThemToTheTarget()
     {
-        TestUtil.Reset();
-        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-        new GameObject("UICamera", typeof(Camera)).transform.position = new Vector3(100, 0, 0);
-        var coin = new GameObject("coin", typeof(Image));
-        coin.SetActive(false);
-        var coins = new GameObject("coins").AddComponent<UICurrencyCollect>();
-        (coins.minIcon, coins.maxIcon, coins.maxCurrency, coins.range) = (3, 8, 100, 2);
-        (coins.timeToBoom, coins.timeToStop, coins.timeToCollect) = (0.5f, 0.5f, 1);
-        coins.prefab = coin.GetComponent<Image>();
+        TestUtil.StartGame();
+        var coins = UIGameScene.Instance.GetComponentInChildren<UICurrencyCollect>();
         var to = new Vector3(90, 5, 0);
+        var here = new Vector3(1, 2, 0);
 
-        coins.BoombToCollectCurrency(250, new Vector3(1, 2, 0), to);
-        var start = new Vector3(101, 2, 0);
+        coins.BoombToCollectCurrency(250, here, to);
+        // The two views are the same size: the burst sits in the UI camera's view where the point sits in the main one's.
+        var start = GameObject.Find("UICamera").transform.position + here - Camera.main.transform.position;
         Assert.True(coins.transform.position == start);
         var first = coins.transform.GetChild(0);
         Assert.Equal(8, first.childCount);
@@ -60,7 +55,7 @@ public class PrintAndCoinTests
         Assert.All(spots, p => Assert.InRange(Vector3.Distance(p, start), 0, 2.001f));
         Assert.True(spots.Distinct().Count() > 1);
 
-        coins.BoombToCollectCurrency(50, new Vector3(1, 2, 0), to);
+        coins.BoombToCollectCurrency(50, here, to);
         Assert.Equal(2, coins.transform.childCount);
         Assert.Equal(3, coins.transform.GetChild(1).childCount);
 

@@ -9,10 +9,11 @@ public class SkinTests
     [Fact]
     public void SkinsFillTwelveAPageWithATabAPageShowTheirStatesADragTurnsThePageAndAReloadReplacesThem()
     {
-        TestUtil.Reset();
+        TestUtil.StartGame();
         var skin = Sprite.Create("skin2", Vector2.one);
         Host.RegisterAsset(skin);
-        var view = Skins(13, id => false);
+        var view = SkinScrollView.Instance;
+        Load(view, 13, id => false);
 
         var content = view.transform.Find("Content");
         Assert.Equal(new[] { 12, 1 }, content.Cast<Transform>().Select(p => p.childCount));
@@ -42,7 +43,6 @@ public class SkinTests
     [Fact]
     public void ADrawSpinsLandsOnALockedSkinTakesItsGoldAndTellsLua()
     {
-        TestUtil.Reset();
         var view = Skins(6, id => id == 5);
         view.show(1, 1, "1|2");
         goldManager.Instance.setGold(1500);
@@ -65,7 +65,6 @@ public class SkinTests
     [Fact]
     public void VideoSkinsAreDrawnOnlyWithAdsAndAnEmptyOrStoppedDrawSpendsNothing()
     {
-        TestUtil.Reset();
         var view = Skins(3, id => id > 1);
         view.show(1, 1, "1");
         goldManager.Instance.setGold(1500);
@@ -87,29 +86,11 @@ public class SkinTests
         Assert.NotEqual("1", Assert.Single(Items(view), item => State(item) == "lucky").name);
     }
 
+    /// <summary>The UI scene's skin screen with count skins loaded as the Lua layer loads them.</summary>
     static SkinScrollView Skins(int count, Func<int, bool> video)
     {
-        new GameObject("managers", typeof(goldManager), typeof(LuaManager));
-        var screen = new GameObject("skins", typeof(FishSkipLuckyDraw));
-        screen.SetActive(false);
-        Scene.Child(screen, "headIcon", typeof(Image));
-        Scene.Child(screen, "fishName", typeof(Text));
-        var scroll = Scene.Child(screen, "scroll", typeof(ScrollRect));
-        Scene.Child(scroll, "Content");
-        var item = Scene.Child(screen, "item");
-        foreach (var state in Enum.GetNames(typeof(EFishSkipState))) Scene.Child(item, state);
-        Scene.Child(item, "icon", typeof(Image));
-        var group = Scene.Child(screen, "tabs", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-        var tab = Scene.Child(screen, "tab", typeof(Toggle)).GetComponent<Toggle>();
-        tab.group = group;
-        var page = Scene.Child(screen, "page");
-        foreach (var template in new[] { item, page, tab.gameObject }) template.SetActive(false);
-        var view = scroll.AddComponent<SkinScrollView>();
-        view.contentPrefab = item.transform;
-        view.contentParent = page.transform;
-        view.toggle = tab;
-        view.toggleGroup = group;
-        screen.SetActive(true);
+        TestUtil.StartGame();
+        var view = SkinScrollView.Instance;
         Load(view, count, video);
         return view;
     }

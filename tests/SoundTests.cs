@@ -41,10 +41,8 @@ public class SoundTests
         TestUtil.Reset();
         PlayerPrefs.SetInt("music_Key", -1);
         Scene.Build();
-        var logo = new GameObject("logo");
-        var source = logo.AddComponent<AudioSource>();
-        logo.AddComponent<logoSound>();
         Host.Frames(30);
+        var source = UIGameScene.Instance.GetComponentInChildren<logoSound>().GetComponent<AudioSource>();
         Assert.Equal("bgm1", SoundManager.Instance.CurrentMusicName);
         Assert.False(Playing("bgm1"));
         Assert.False(source.enabled);
@@ -63,15 +61,8 @@ public class SoundTests
     public void ClosingTheCollectionInfoStopsItsClipAndRestoresTheMusicPlayingWhenItOpened()
     {
         TestUtil.StartGame();
-        var panel = new GameObject("collectionInfoUI");
-        panel.SetActive(false);
-        foreach (string name in new[] { "desText", "sure_text", "Text" })
-            Scene.Child(panel, name, typeof(Text));
-        Scene.Child(panel, "icon_image", typeof(Image));
-        Scene.Child(panel, "closeBtn", typeof(Image));
-        Scene.Child(panel, "sure_btn");
-        Scene.Child(panel, "knowbg_image");
-        panel.AddComponent<CollectionInfoUI>();
+        Host.RegisterAsset(AudioClip.Create("song", 44100, 1, 44100, false));
+        var panel = CollectionUIScrollView.Instance.transform.Find("collectionInfoUI").gameObject;
         panel.SetActive(true);
         SoundManager.Instance.PlayMusic("bgm2");
         SoundManager.Instance.PlayOnShotMusic("song");
@@ -83,20 +74,16 @@ public class SoundTests
     }
 
     [Fact]
-    public void TestSoundPlaysEveryClipOfTheName()
+    public void TestSoundPlaysTheClipOfTheNameAndAnUnknownNamePlaysNothing()
     {
-        TestUtil.Reset();
-        var hit = AudioClip.Create("hit", 44100, 1, 44100, false);
-        var sounds = new GameObject("sounds").AddComponent<testSound>();
-        sounds.audioClips = new[] { hit, AudioClip.Create("miss", 44100, 1, 44100, false), null, hit };
-        sounds.PlaySound("hit");
-        int count = 0;
-        for (GameObject shot; (shot = GameObject.Find("One shot audio")) != null; count++)
-        {
-            Assert.True(shot.GetComponent<AudioSource>().isPlaying);
-            Assert.Same(hit, shot.GetComponent<AudioSource>().clip);
-            shot.name = "heard";
-        }
-        Assert.Equal(2, count);
+        TestUtil.StartGame();
+        testSound.Instance.PlaySound("boom");
+        var shot = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+        Assert.True(shot.isPlaying);
+        Assert.Equal("boom", shot.clip.name);
+
+        var info = SoundManager.Instance.PlaySound("bom");
+        Assert.Null(info.mAudioSource.clip);
+        Assert.False(info.mAudioSource.isPlaying);
     }
 }

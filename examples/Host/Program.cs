@@ -1,4 +1,5 @@
 // The host example: starts the game, steps frames, delivers taps and collisions, and prints what the game does.
+// The argument "test" starts test mode (a typed level loaded by its bundle), "ads" the ad test scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,10 +9,21 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
-        Scene.Build();
+        string mode = args.Length > 0 ? args[0] : "";
+        if (mode == "ads")
+        {
+            Ads();
+            return;
+        }
+        Scene.Build(mode == "test");
         Host.Frames(30);
+        if (mode == "test")
+        {
+            TestMode();
+            return;
+        }
 
         var registry = fastJSON.JSON.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets/config/Q_AssetRegisterData.json"))) as List<object>;
         var ids = registry.Select(item => (string)((Dictionary<string, object>)item)["id"]).Where(ResourceManager.hasInfoByName).ToList();
@@ -38,6 +50,29 @@ public static class Program
         Say("finish: state " + gameResult.Instance.GameState + ", gold " + goldManager.Instance.getGold()
             + ", UnlockLevelIndex " + PlayerPrefs.GetInt("UnlockLevelIndex") + ", currentIndex " + PlayerPrefs.GetInt("currentIndex")
             + ", bar " + DisplayUtil.GetChildComponent<Image>(GameUI.Instance.gameObject, "progressBar_image").fillAmount);
+    }
+
+    /// <summary>Types a level number into InputField_ and clicks Button_: LoadLevel loads that level's bundle.</summary>
+    static void TestMode()
+    {
+        GameObject.Find("InputField_").GetComponent<InputField>().text = "1";
+        Host.Click(GameObject.Find("Button_"));
+        Host.Frames(30);
+        Say("test mode, typed 1: level " + Map.Instance.name + " (index " + LoadLevel.Instance.currentIndex + "), fish "
+            + ball.Instance.transform.parent.name + " at " + ball.Instance.transform.position);
+    }
+
+    /// <summary>The ad test scene: each button plays its placement once; a rewarded close reaches Lua.</summary>
+    static void Ads()
+    {
+        Scene.BuildAds();
+        Host.Frames(10);
+        foreach (string name in new[] { "111", "222", "333" })
+        {
+            Say("button " + name + " clicked");
+            Host.Click(GameObject.Find(name));
+            Host.Frames(8);
+        }
     }
 
     static void Say(string line) { Console.WriteLine("[host] " + line); }

@@ -1,7 +1,10 @@
-// The host's part: builds what the game's scene file and asset bundles would hold (scene objects,
-// prefabs, level templates, blank placeholder art) and writes the bundle files the registry names.
+// The host's part: builds what the game's scene files and asset bundles would hold (scene objects, the UI
+// scene with every screen, prefabs, level templates, blank placeholder art and clips) and writes the bundle
+// files the registry names.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,8 +16,21 @@ public static class Scene
     /// <summary>Inactive holder: what lies under it is an asset, its clones wake.</summary>
     static GameObject assets;
 
-    /// <summary>The scene: camera, event system, MapGeneration, GameUI, then GameMain, which starts the game.</summary>
-    public static GameObject Build()
+    /// <summary>The placed objects MapGeneration clones, one a layout id.</summary>
+    static GameObject[] templates;
+
+    /// <summary>The clips the scripts play by name.</summary>
+    static readonly string[] clips =
+    {
+        "jump", "land", "bgm1", "bgm2", "die", "die2", "boom", "jiushengqvan_clip", "teibanshao", "san", "mutong_clip",
+        "dianwang_clip", "youyanji_clip", "wangyvanj", "zhongbiao_clip",
+    };
+
+    /// <summary>
+    /// The scene: camera, event system, MapGeneration, GameUI, test mode's level input, then GameMain, which starts
+    /// the game (isTest: LoadLevel takes the typed level).
+    /// </summary>
+    public static GameObject Build(bool isTest = false)
     {
         Prepare();
         var scene = new GameObject("Scene");
@@ -25,11 +41,25 @@ public static class Scene
         Child(scene, "EventSystem", typeof(EventSystem));
         var map = Child(scene, "MapGeneration", typeof(MapGeneration)).GetComponent<MapGeneration>();
         map.texts = new[] { Text("levels/level1.txt") };
-        map.gos = LevelTemplates();
+        map.gos = templates;
         var ui = Child(scene, "GameUI", typeof(RectTransform), typeof(GameUI));
         Child(ui, "progressBar_image", typeof(Image));
         Child(ui, "progressBar_text", typeof(Text));
-        Child(scene, "GameMain", typeof(GameMain));
+        Child(scene, "InputField_", typeof(InputField));
+        Child(scene, "Button_", typeof(Button));
+        Child(scene, "GameMain", typeof(GameMain)).GetComponent<GameMain>().isTest = isTest;
+        scene.SetActive(true);
+        return scene;
+    }
+
+    /// <summary>The ad test scene: the buttons "111", "222" and "333", and TopOnManager with the LuaManager it calls.</summary>
+    public static GameObject BuildAds()
+    {
+        var scene = new GameObject("AdsScene");
+        scene.SetActive(false);
+        foreach (string name in new[] { "111", "222", "333" })
+            Child(scene, name, typeof(Button));
+        Child(scene, "TopOnManager", typeof(LuaManager), typeof(TopOnManager));
         scene.SetActive(true);
         return scene;
     }
@@ -41,13 +71,147 @@ public static class Scene
         Host.SetLayer("Player", 10);
         assets = new GameObject("Assets");
         assets.SetActive(false);
+        foreach (string name in clips)
+            Host.RegisterAsset(AudioClip.Create(name, 44100, 1, 44100, false));
 
-        var uiScene = Child(assets, "uigamescene", typeof(UIGameScene)).GetComponent<UIGameScene>();
+        templates = LevelTemplates();
+        Bundle(UIScene());
+        Bundle(Fish("1001"));
+        Bundle(Fish("1002"));
+        Bundle(Level("bg_0"));
+        Bundle(Level("bg_1"));
+        Host.RegisterAsset("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)", Child(assets, "PE_ConfettiBlastRainbow"));
+    }
+
+    /// <summary>The UI scene prefab: UIGameScene and every screen its scripts drive.</summary>
+    static GameObject UIScene()
+    {
+        var root = Child(assets, "uigamescene", typeof(UIGameScene));
+        var uiScene = root.GetComponent<UIGameScene>();
         uiScene.unLockChapter = Text("unLockChapter.txt");
         uiScene.MaxLevel = 2;
-        Bundle(uiScene.gameObject);
-        Bundle(Fish("1001"));
-        Host.RegisterAsset("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)", Child(assets, "PE_ConfettiBlastRainbow"));
+        ChapterMap(root);
+        Levels(root, uiScene.MaxLevel);
+        Collection(root);
+        Skins(root);
+        Child(root, "tip_text", typeof(Text), typeof(printText));
+        Coins(root);
+        Child(root, "logo", typeof(AudioSource), typeof(logoSound));
+        Child(root, "sounds", typeof(testSound)).GetComponent<testSound>().audioClips = clips.Select(Resources.Load<AudioClip>).ToArray();
+        return root;
+    }
+
+    /// <summary>The chapter map: a clone of the inactive "ChapterItem" a chapter file, under "backGround" below its clouds.</summary>
+    static void ChapterMap(GameObject ui)
+    {
+        var root = Child(ui, "ChapterUI", typeof(RectTransform));
+        Child(Child(root, "backGround", typeof(RectTransform)), "clouds");
+        var item = Child(root, "ChapterItem", typeof(RectTransform), typeof(ChapterItem));
+        Child(item, "unlock", typeof(Image));
+        Child(item, "lock");
+        Child(item, "Text", typeof(Text));
+        item.SetActive(false);
+        var map = root.AddComponent<ChapterGeneration>();
+        map.textAssets = Directory.GetFiles(Path.Combine(DataPath, "chapters"), "*.json").OrderBy(file => file).Select(Text).ToArray();
+        map.sprites = map.textAssets.Select(text => Art(JsonUtility.FromJson<ChapterItemConfig>(text.text).spritePath)).ToArray();
+    }
+
+    /// <summary>Chapter 1's level buttons, placed as chapter1.json places them, and the line between them, held by its Chapter.</summary>
+    static void Levels(GameObject ui, int count)
+    {
+        var chapter = Child(ui, "LevelUI", typeof(RectTransform), typeof(Chapter)).GetComponent<Chapter>();
+        chapter.chapterIndex = 1;
+        chapter.levelItems = new List<LevelItem>();
+        for (int index = 1; index <= count; index++)
+        {
+            var go = Child(chapter.gameObject, "level" + index, typeof(RectTransform));
+            go.transform.localPosition = new Vector3(-200, 100 * (index - 1), 0);
+            Child(go, "unlock");
+            Child(go, "lock");
+            Child(go, "Text", typeof(Text));
+            var level = go.AddComponent<LevelItem>();
+            level.levelIndex = index;
+            chapter.levelItems.Add(level);
+        }
+        var line = Child(chapter.gameObject, "line", typeof(Image), typeof(LevelLine));
+        line.transform.localPosition = new Vector3(-200, 50, 0);
+        line.GetComponent<Image>().sprite = Art("line");
+        chapter.levelLines = new List<LevelLine> { line.GetComponent<LevelLine>() };
+    }
+
+    /// <summary>The collection screen: the list "ScrollViewRoot" with its cell template and arrows, and the info panel.</summary>
+    static void Collection(GameObject ui)
+    {
+        var root = Child(ui, "CollectionUI");
+        var list = Child(root, "ScrollViewRoot", typeof(ScrollRect), typeof(SuperScrollView.DataSourceMgr), typeof(SuperScrollView.LeftToRightDemoScript));
+        Child(list, "Content");
+        var item = Child(list, "item");
+        Child(item, "name", typeof(Text));
+        Child(item, "icon", typeof(Image));
+        foreach (var mark in new[] { "lock", "new", "using" })
+            Child(item, mark);
+        item.SetActive(false);
+        Child(list, "leftBtn", typeof(Button));
+        Child(list, "rightBtn", typeof(Button));
+        var info = Child(root, "collectionInfoUI");
+        foreach (var text in new[] { "desText", "sure_text", "Text" })
+            Child(info, text, typeof(Text));
+        foreach (var image in new[] { "icon_image", "closeBtn" })
+            Child(info, image, typeof(Image));
+        Child(info, "sure_btn");
+        Child(info, "knowbg_image");
+        info.AddComponent<CollectionInfoUI>();
+        info.SetActive(false);
+        root.AddComponent<CollectionUIScrollView>().sprites = new[] { Art("icon") };
+    }
+
+    /// <summary>The skin screen: FishSkipLuckyDraw, headIcon and fishName, and SkinScrollView with its item, page and tab templates.</summary>
+    static void Skins(GameObject ui)
+    {
+        var screen = Child(ui, "SkinUI", typeof(FishSkipLuckyDraw));
+        Child(screen, "headIcon", typeof(Image));
+        Child(screen, "fishName", typeof(Text));
+        var scroll = Child(screen, "scroll", typeof(ScrollRect));
+        Child(scroll, "Content");
+        var item = Child(screen, "item");
+        foreach (var state in Enum.GetNames(typeof(EFishSkipState)))
+            Child(item, state);
+        Child(item, "icon", typeof(Image));
+        var group = Child(screen, "tabs", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+        var tab = Child(screen, "tab", typeof(Toggle)).GetComponent<Toggle>();
+        tab.group = group;
+        var page = Child(screen, "page");
+        foreach (var template in new[] { item, page, tab.gameObject })
+            template.SetActive(false);
+        var view = scroll.AddComponent<SkinScrollView>();
+        view.contentPrefab = item.transform;
+        view.contentParent = page.transform;
+        view.toggle = tab;
+        view.toggleGroup = group;
+    }
+
+    /// <summary>The coin burst: UICurrencyCollect with its coin and settings, and the "UICamera" it maps the burst onto.</summary>
+    static void Coins(GameObject ui)
+    {
+        Child(ui, "UICamera", typeof(Camera)).transform.position = new Vector3(100, 0, 0);
+        var coin = Child(ui, "coin", typeof(Image));
+        coin.GetComponent<Image>().sprite = Art("coin");
+        coin.SetActive(false);
+        var coins = Child(ui, "coins").AddComponent<UICurrencyCollect>();
+        (coins.minIcon, coins.maxIcon, coins.maxCurrency, coins.range) = (3, 8, 100, 2);
+        (coins.timeToBoom, coins.timeToStop, coins.timeToCollect) = (0.5f, 0.5f, 1);
+        coins.prefab = coin.GetComponent<Image>();
+    }
+
+    /// <summary>A level prefab as test mode loads it by bundle: a Map root with ballParent, a ground with its resetPos and a finish.</summary>
+    static GameObject Level(string name)
+    {
+        var root = Child(assets, name, typeof(Map));
+        foreach (var id in new[] { "ballParent", "ground", "finish" })
+            UnityEngine.Object.Instantiate(templates.First(template => template.name == id), root.transform).name = id;
+        root.transform.Find("ground/resetPos").GetComponent<Revive>().isEnable = true;
+        root.transform.Find("finish").localPosition = new Vector3(3, 0, 0);
+        return root;
     }
 
     /// <summary>The fish: gameResult and the camera follow on the root, the ball below it with what its scripts look up.</summary>
@@ -80,6 +244,8 @@ public static class Scene
         ground.transform.Find("plate").gameObject.AddComponent<SpriteRenderer>();
         ground.transform.Find("plate").gameObject.AddComponent<layout>();
         var oven = Platform("Oven", typeof(Oven), 9);
+        var ovenPlate = oven.transform.Find("plate");
+        ovenPlate.GetComponent<Oven>().collider = ovenPlate.GetComponent<Collider2D>();
         Child(oven, "PE_BombFuse2 (UnityEngine.GameObject)");
         var balloonGo = Platform("balloon", typeof(balloon), 9);
         Child(balloonGo, "qiqiu", typeof(SpriteRenderer));
@@ -113,6 +279,14 @@ public static class Scene
         string file = Path.Combine(Host.persistentDataPath, "bundles", prefab.name);
         Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllBytes(file, RunTimeEncrypt.EncyptOrDesAssetBunlde(System.Text.Encoding.UTF8.GetBytes(prefab.name)));
+    }
+
+    /// <summary>A blank placeholder sprite, registered as an asset under its name.</summary>
+    static Sprite Art(string name)
+    {
+        var sprite = Sprite.Create(name, new Vector2(64, 64));
+        Host.RegisterAsset(sprite);
+        return sprite;
     }
 
     public static TextAsset Text(string file)

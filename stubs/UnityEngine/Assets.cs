@@ -166,8 +166,8 @@ namespace UnityEngine
         /// <summary>null when the file was read.</summary>
         public string error { get; private set; }
 
-        /// <summary>The file's bytes; null when it could not be read.</summary>
-        public byte[] bytes => data;
+        /// <summary>A fresh copy of the file's bytes on each read; null when it could not be read.</summary>
+        public byte[] bytes => (byte[])data?.Clone();
 
         public override bool keepWaiting => !isDone;
 
