@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo }
 
     /// <summary>A running animation of one target.</summary>
     public abstract class Tween

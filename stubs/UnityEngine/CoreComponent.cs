@@ -20,11 +20,9 @@ namespace UnityEngine
         public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObjectValue.SendMessage(methodName, value); }
         public bool CompareTag(string tag) { return gameObjectValue.CompareTag(tag); }
 
         internal virtual bool Enabled { get { return true; } }
@@ -80,40 +78,28 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal bool started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var routine = Messages.Send(this, methodName, value) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine, methodName);
+            return routine == null ? null : StartCoroutine(routine);
         }
 
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObjectValue.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, methodName);
+            var c = new Coroutine(this, routine);
             coroutines.Add(c);
             c.Advance();
             return c;
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.root == routine).ToList()) c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in coroutines.Where(c => c.methodName == methodName).ToList()) c.Stop();
-        }
 
         public void StopAllCoroutines()
         {
@@ -134,8 +120,6 @@ namespace UnityEngine
             Host.CancelInvokes(this);
             base.Dispose();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -158,19 +142,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         int yieldFrame;
         float resumeAt;
         Coroutine waitFor;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator root)
         {
             this.owner = owner;
-            this.root = root;
-            this.methodName = methodName;
             stack.Push(root);
             Host.coroutines.Add(this);
         }
@@ -375,9 +355,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute

@@ -76,20 +76,10 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var c in GameObject.AllObjects().SelectMany(g => g.components))
-                if (c is T t && c.gameObject.activeInHierarchy) return t;
-            return null;
-        }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, position, rotation); }
         public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, position, rotation); }
 
         static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
@@ -211,8 +201,6 @@ namespace UnityEngine
 
         public int layer;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -379,12 +367,6 @@ namespace UnityEngine
             foreach (var go in AllObjects())
                 if (go.activeInHierarchy && (go.name == name || (name.Contains("/") && go.transform.PathIs(name)))) return go;
             return null;
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour) Messages.Send(c, methodName, value);
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
