@@ -18,7 +18,7 @@ public class ChapterTests
         Assert.Equal(new[] { 1, 2 }, items.Select(i => i.chapterIndex));
         Assert.Equal(new Vector3(200, 0, 0), items[1].transform.localPosition);
         Assert.Equal("Chapter 2", items[1].transform.Find("Text").GetComponent<Text>().text);
-        Assert.Equal("chapter2", items[1].transform.Find("unlock").GetComponent<Image>().sprite.name);
+        Assert.Same(map.sprites[1], items[1].transform.Find("unlock").GetComponent<Image>().sprite);
         Assert.Equal("clouds", bg.GetChild(bg.childCount - 1).name);
         Assert.Equal(new[] { false, true }, items.Select(Locked));
 
@@ -77,7 +77,7 @@ public class ChapterTests
         Assert.Equal(3, back.chapterIndex);
         Assert.Equal(new Vector3(10, 20, 0), back.transform.localPosition);
         Assert.Equal("Deep", back.transform.Find("Text").GetComponent<Text>().text);
-        Assert.Equal("chapter2", back.transform.Find("unlock").GetComponent<Image>().sprite.name);
+        Assert.Same(map.sprites[1], back.transform.Find("unlock").GetComponent<Image>().sprite);
     }
 
     [Fact]

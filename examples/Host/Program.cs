@@ -67,7 +67,7 @@ public static class Program
     {
         Scene.BuildAds();
         Host.Frames(10);
-        foreach (string name in new[] { "111", "222", "333" })
+        foreach (string name in Scene.adButtons)
         {
             Say("button " + name + " clicked");
             Host.Click(GameObject.Find(name));

@@ -52,12 +52,15 @@ public static class Scene
         return scene;
     }
 
-    /// <summary>The ad test scene: the buttons "111", "222" and "333", and TopOnManager with the LuaManager it calls.</summary>
+    /// <summary>The buttons TopOnManager looks up, for placements 1, 2 and 3.</summary>
+    public static readonly string[] adButtons = { "111", "222", "333" };
+
+    /// <summary>The ad test scene: the ad buttons, and TopOnManager with the LuaManager it calls.</summary>
     public static GameObject BuildAds()
     {
         var scene = new GameObject("AdsScene");
         scene.SetActive(false);
-        foreach (string name in new[] { "111", "222", "333" })
+        foreach (string name in adButtons)
             Child(scene, name, typeof(Button));
         Child(scene, "TopOnManager", typeof(LuaManager), typeof(TopOnManager));
         scene.SetActive(true);

@@ -243,7 +243,8 @@ namespace UnityEngine
         {
             get => new Vector2(width, height);
             set { width = value.x; height = value.y; }
-        }    }
+        }
+    }
 
     /// <summary>Float math helpers.</summary>
     public static class Mathf
