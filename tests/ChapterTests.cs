@@ -41,6 +41,9 @@ public class ChapterTests
         var levels = UIGameScene.Instance.GetComponentsInChildren<LevelItem>();
         var open = levels[0].gameObject;
         var shut = levels[1].gameObject;
+        Assert.Equal(new[] { 1, 2, 3, 4 }, levels.Select(l => l.levelIndex));
+        Assert.Equal(2, levels[3].transform.parent.GetComponent<Chapter>().chapterIndex);
+        Assert.Equal(new Vector3(200, 100, 0), levels[3].transform.localPosition);
 
         Assert.Equal("2", shut.transform.Find("Text").GetComponent<Text>().text);
         Assert.True(open.transform.Find("unlock").gameObject.activeSelf);
@@ -97,17 +100,17 @@ public class ChapterTests
         var buoy = Sign(holder, "Lifebuoy", new Vector3(4, -1, 0));
         var up = buoy.transform.Find("plate").gameObject.AddComponent<TriggerMoveUp>();
         up.moveYVla = 2;
-        var level = new mapConfig(2, ground.GetComponent<sign>(), buoy.GetComponent<sign>());
+        var level = new mapConfig(4, ground.GetComponent<sign>(), buoy.GetComponent<sign>());
         var text = new TextAsset(JsonUtility.ToJson(level));
         text.name = "level1";
         MapGeneration.Instance.texts = new[] { text };
-        LoadLevel.Instance.maxIndex = 3;
+        LoadLevel.Instance.maxIndex = 5;
 
-        MapGeneration.Instance.loadlevels(2);
+        MapGeneration.Instance.loadlevels(4);
         Host.Frames(2);
 
         var built = Map.Instance.transform;
-        Assert.Equal("bg_2", built.name);
+        Assert.Equal("bg_4", built.name);
         Assert.Equal(new[] { "ground", "Lifebuoy" }, built.Cast<Transform>().Select(t => t.name));
         Assert.Equal(new Vector3(4, -1, 0), built.GetChild(1).position);
         var builtPlate = built.GetChild(0).Find("plate");

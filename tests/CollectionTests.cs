@@ -78,6 +78,25 @@ public class CollectionTests
         Assert.True(Shown(fish, "using"));
     }
 
+    [Fact]
+    public void APressOnAnArrowShrinksItAndLeavingItRestoresIt()
+    {
+        TestUtil.StartGame();
+        for (int id = 9100; id < 9107; id++)
+        {
+            CollectionUIScrollView.add(id, "prop" + id, "icon", "about" + id, 1, "tune");
+        }
+        CollectionUIScrollView.Instance.ShowPropCollection();
+        Host.Frames(2);
+        var arrow = CollectionUIScrollView.Instance.transform.Find("ScrollViewRoot/rightBtn").gameObject;
+        Host.PointerDown(arrow);
+        Host.Seconds(0.2f);
+        Assert.Equal(new Vector3(0.75f, 0.75f, 0.75f), arrow.transform.localScale);
+        Host.PointerExit(arrow);
+        Host.Seconds(0.2f);
+        Assert.Equal(Vector3.one, arrow.transform.localScale);
+    }
+
     static GameObject[] Cells(GameObject list)
     {
         return list.transform.Find("Content").Cast<Transform>().Select(t => t.gameObject).ToArray();

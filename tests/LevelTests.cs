@@ -30,6 +30,10 @@ public class LevelTests
         Run(LoadLevel.Instance.nextStart);
         Assert.Equal("bg_1", Map.Instance.name);
         Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
+
+        Run(() => LoadLevel.Instance.StartLevel(4));
+        PlayTests.Land(ball.Instance, "finish");
+        Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
         Run(LoadLevel.Instance.nextStart);
         Assert.Equal(0, LoadLevel.Instance.currentIndex);
         Assert.Equal("bg_0", Map.Instance.name);
@@ -44,17 +48,17 @@ public class LevelTests
         var input = GameObject.Find("InputField_").GetComponent<InputField>();
         var button = GameObject.Find("Button_");
 
-        input.text = "1";
+        input.text = "3";
         Host.Click(button);
         Host.Frames(30);
-        Assert.Equal("bg_1(Clone)", Map.Instance.name);
-        Assert.Equal(1, LoadLevel.Instance.currentIndex);
+        Assert.Equal("bg_3(Clone)", Map.Instance.name);
+        Assert.Equal(3, LoadLevel.Instance.currentIndex);
         Assert.Equal(new Vector3(0, 1.3f, 0), ball.Instance.transform.position);
 
         var first = Map.Instance;
         Host.Click(button);
         Assert.NotSame(first, Map.Instance);
-        Assert.Equal("bg_1(Clone)", Map.Instance.name);
+        Assert.Equal("bg_3(Clone)", Map.Instance.name);
         Host.Frames(30);
         Assert.False(first);
         Assert.Equal("1001(Clone)", ball.Instance.transform.parent.name);
@@ -79,12 +83,12 @@ public class LevelTests
     public void TheArrowKeysStepThroughTheLevelsAndStopAtTheLast()
     {
         TestUtil.StartGame();
-        Host.PressKey(KeyCode.RightArrow);
-        Host.Frames(30);
-        Assert.Equal("bg_1", Map.Instance.name);
-        Host.PressKey(KeyCode.RightArrow);
-        Host.Frames(30);
-        Assert.Equal("bg_1", Map.Instance.name);
+        foreach (string level in new[] { "bg_1", "bg_2", "bg_3", "bg_3" })
+        {
+            Host.PressKey(KeyCode.RightArrow);
+            Host.Frames(30);
+            Assert.Equal(level, Map.Instance.name);
+        }
     }
 
     [Fact]
@@ -93,7 +97,9 @@ public class LevelTests
         ball fish = PlayTests.Level2();
         Assert.False(UIGameScene.Instance.curChapterIsUnLock(2));
         Assert.Contains("解锁了", TestUtil.Log(() => PlayTests.Land(fish, "finish")));
-        Assert.Equal(0, PlayerPrefs.GetInt("currentIndex"));
+        Assert.Equal(2, PlayerPrefs.GetInt("currentIndex"));
+        Run(LoadLevel.Instance.nextStart);
+        Assert.Equal("bg_2", Map.Instance.name);
         Run(() => LoadLevel.Instance.StartLevel(1));
         string replay = TestUtil.Log(() => PlayTests.Land(ball.Instance, "finish"));
         Assert.DoesNotContain("解锁了", replay);
@@ -127,6 +133,7 @@ public class LevelTests
         Host.Seconds(2);
         Assert.InRange(mover.localPosition.x, 6.1f, 6.4f);
         Assert.Equal(2, PlayTests.Plate("ground").GetComponent<SpriteRenderer>().sortingOrder);
+        Assert.Equal("ground", PlayTests.Plate("ground").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(new[] { new Vector3(0, 0.5f, 0), new Vector3(6, 0.5f, 0) }, Map.Instance.revives);
         Assert.True(mover.Find("resetPos").GetComponent<Revive>().isEnable);
     }

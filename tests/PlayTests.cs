@@ -176,4 +176,69 @@ public class PlayTests
         Assert.True(plate == null);
         Assert.True(fish);
     }
+
+    [Fact]
+    public void ThePlatformsOfLevelsThreeAndFourKeepTheirRules()
+    {
+        TestUtil.StartGame();
+        LoadLevel.Instance.StartLevel(3);
+        Host.Frames(30);
+        ball fish = ball.Instance;
+        var tv = Plate("TV").GetComponent<TV>();
+        Land(fish, "TV");
+        Assert.False(tv.animator.GetBool("close"));
+        Host.CollisionExit(fish.gameObject, tv.gameObject);
+        Assert.True(tv.animator.GetBool("close"));
+        Assert.Same(tv.eStateSprite1, tv.mImg.sprite);
+
+        var lamp = Plate("light").GetComponent<light>();
+        Assert.Same(lamp.lStateSprite2, lamp.mImg.sprite);
+        Land(fish, "light");
+        Assert.Same(lamp.eStateSprite1, lamp.mImg.sprite);
+        Host.CollisionExit(fish.gameObject, lamp.gameObject);
+        Assert.Same(lamp.lStateSprite2, lamp.mImg.sprite);
+
+        var swing = Plate("weinasi").GetComponent<weinasi>();
+        Land(fish, "weinasi");
+        Assert.Equal((RigidbodyType2D.Dynamic, true), (swing.rigidbody.bodyType, swing.distanceJoint.enabled));
+        Host.Seconds(0.5f);
+        Assert.Equal((RigidbodyType2D.Static, false), (swing.rigidbody.bodyType, swing.distanceJoint.enabled));
+        Host.CollisionExit(fish.gameObject, swing.gameObject);
+        Land(fish, "weinasi");
+        Assert.Equal(RigidbodyType2D.Static, swing.rigidbody.bodyType);
+
+        var smoke = Plate("youyanji").GetComponent<youyanji>().effectGo;
+        Land(fish, "youyanji");
+        var puff = GameObject.Find("smoke(Clone)");
+        Assert.True(puff.activeSelf);
+        Assert.Equal(smoke.transform.position, puff.transform.position);
+        Assert.True(SoundTests.Playing("youyanji_clip"));
+
+        Land(fish, "zheyangsan");
+        Assert.Equal(new Vector3(15, 0.5f, 0), ReviveManager.Instance.getRevivePostion());
+
+        LoadLevel.Instance.StartLevel(4);
+        Host.Frames(30);
+        fish = ball.Instance;
+        var clips = new[] { ("mutong", "mutong_clip"), ("powerGrid", "dianwang_clip"), ("zhongbiao", "zhongbiao_clip"), ("yuchapao", "wangyvanj") };
+        foreach (var (kind, clip) in clips)
+        {
+            Land(fish, kind);
+            Assert.True(SoundTests.Playing(clip), kind);
+        }
+        Assert.Equal(new Vector2(12, 0), Plate("yuchapao").transform.parent.GetComponent<DistanceJoint2D>().connectedAnchor);
+    }
+
+    [Fact]
+    public void TheFishTakesItsFloorOutlineOnLandingAndItsRoundOneOnTheJumpThatLeaves()
+    {
+        ball fish = TestUtil.StartGame();
+        var outline = fish.GetComponent<Conversion>();
+        var collider = fish.GetComponent<PolygonCollider2D>();
+        Assert.Equal(outline.exitFloor, collider.points);
+        Land(fish, "ground");
+        Assert.Equal(outline.enterFloor, collider.points);
+        Tap();
+        Assert.Equal(outline.exitFloor, collider.points);
+    }
 }

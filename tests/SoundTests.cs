@@ -5,7 +5,7 @@ using Xunit;
 
 public class SoundTests
 {
-    static bool Playing(string clip)
+    internal static bool Playing(string clip)
     {
         return SoundManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
     }
@@ -15,10 +15,6 @@ public class SoundTests
     {
         TestUtil.StartGame();
         Assert.True(Playing("bgm1"));
-        var map = MapGeneration.Instance;
-        string text = map.texts[0].text;
-        map.texts = new[] { new TextAsset(text + "\n" + text.Split('\n')[0].Replace("\"levelID\":0", "\"levelID\":2")) { name = "level1" } };
-        LoadLevel.Instance.maxIndex = 3;
         LoadLevel.Instance.StartLevel(3);
         Host.Frames(30);
         Assert.Equal("bg_2", Map.Instance.name);

@@ -81,8 +81,8 @@ public static class Scene
         Bundle(UIScene());
         Bundle(Fish("1001"));
         Bundle(Fish("1002"));
-        Bundle(Level("bg_0"));
-        Bundle(Level("bg_1"));
+        for (int index = 0; index < 4; index++)
+            Bundle(Level("bg_" + index));
         Host.RegisterAsset("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)", Child(assets, "PE_ConfettiBlastRainbow"));
     }
 
@@ -92,9 +92,11 @@ public static class Scene
         var root = Child(assets, "uigamescene", typeof(UIGameScene));
         var uiScene = root.GetComponent<UIGameScene>();
         uiScene.unLockChapter = Text("unLockChapter.txt");
-        uiScene.MaxLevel = 2;
-        ChapterMap(root);
-        Levels(root, uiScene.MaxLevel);
+        uiScene.MaxLevel = 4;
+        var chapters = Directory.GetFiles(Path.Combine(DataPath, "chapters"), "*.json").OrderBy(file => file).Select(Text).ToArray();
+        ChapterMap(root, chapters);
+        foreach (var chapter in chapters)
+            Levels(root, chapter);
         Collection(root);
         Skins(root);
         Child(root, "tip_text", typeof(Text), typeof(printText));
@@ -105,7 +107,7 @@ public static class Scene
     }
 
     /// <summary>The chapter map: a clone of the inactive "ChapterItem" a chapter file, under "backGround" below its clouds.</summary>
-    static void ChapterMap(GameObject ui)
+    static void ChapterMap(GameObject ui, TextAsset[] chapters)
     {
         var root = Child(ui, "ChapterUI", typeof(RectTransform));
         Child(Child(root, "backGround", typeof(RectTransform)), "clouds");
@@ -115,29 +117,30 @@ public static class Scene
         Child(item, "Text", typeof(Text));
         item.SetActive(false);
         var map = root.AddComponent<ChapterGeneration>();
-        map.textAssets = Directory.GetFiles(Path.Combine(DataPath, "chapters"), "*.json").OrderBy(file => file).Select(Text).ToArray();
+        map.textAssets = chapters;
         map.sprites = map.textAssets.Select(text => Art(JsonUtility.FromJson<ChapterItemConfig>(text.text).spritePath)).ToArray();
     }
 
-    /// <summary>Chapter 1's level buttons, placed as chapter1.json places them, and the line between them, held by its Chapter.</summary>
-    static void Levels(GameObject ui, int count)
+    /// <summary>A chapter's level buttons, placed as its file places them, and the line between them, held by its Chapter.</summary>
+    static void Levels(GameObject ui, TextAsset file)
     {
-        var chapter = Child(ui, "LevelUI", typeof(RectTransform), typeof(Chapter)).GetComponent<Chapter>();
-        chapter.chapterIndex = 1;
+        var config = JsonUtility.FromJson<ChapterItemConfig>(file.text);
+        var chapter = Child(ui, "LevelUI" + config.chapterIndex, typeof(RectTransform), typeof(Chapter)).GetComponent<Chapter>();
+        chapter.chapterIndex = config.chapterIndex;
         chapter.levelItems = new List<LevelItem>();
-        for (int index = 1; index <= count; index++)
+        foreach (var placed in config.levelItemConfig.Split('|', StringSplitOptions.RemoveEmptyEntries).Select(JsonUtility.FromJson<LevelItemConfig>))
         {
-            var go = Child(chapter.gameObject, "level" + index, typeof(RectTransform));
-            go.transform.localPosition = new Vector3(-200, 100 * (index - 1), 0);
+            var go = Child(chapter.gameObject, "level" + placed.levelIndex, typeof(RectTransform));
+            go.transform.localPosition = placed.pos;
             Child(go, "unlock");
             Child(go, "lock");
             Child(go, "Text", typeof(Text));
             var level = go.AddComponent<LevelItem>();
-            level.levelIndex = index;
+            level.levelIndex = placed.levelIndex;
             chapter.levelItems.Add(level);
         }
         var line = Child(chapter.gameObject, "line", typeof(Image), typeof(LevelLine));
-        line.transform.localPosition = new Vector3(-200, 50, 0);
+        line.transform.localPosition = chapter.levelItems[0].transform.localPosition + new Vector3(0, 50, 0);
         line.GetComponent<Image>().sprite = Art("line");
         chapter.levelLines = new List<LevelLine> { line.GetComponent<LevelLine>() };
     }
@@ -154,13 +157,13 @@ public static class Scene
         foreach (var mark in new[] { "lock", "new", "using" })
             Child(item, mark);
         item.SetActive(false);
-        Child(list, "leftBtn", typeof(Button));
-        Child(list, "rightBtn", typeof(Button));
+        Child(list, "leftBtn", typeof(Button), typeof(OnExit));
+        Child(list, "rightBtn", typeof(Button), typeof(OnExit));
         var info = Child(root, "collectionInfoUI");
         foreach (var text in new[] { "desText", "sure_text", "Text" })
             Child(info, text, typeof(Text));
-        foreach (var image in new[] { "icon_image", "closeBtn" })
-            Child(info, image, typeof(Image));
+        Child(info, "icon_image", typeof(Image));
+        Child(info, "closeBtn", typeof(Image), typeof(OnExit));
         Child(info, "sure_btn");
         Child(info, "knowbg_image");
         info.AddComponent<CollectionInfoUI>();
@@ -221,8 +224,11 @@ public static class Scene
     public static GameObject Fish(string id)
     {
         var root = Child(assets, id, typeof(gameResult), typeof(camera));
-        var body = Child(root, "ball", typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(ball));
+        var body = Child(root, "ball", typeof(Rigidbody2D), typeof(PolygonCollider2D), typeof(Conversion), typeof(ball));
         body.layer = 10;
+        var outline = body.GetComponent<Conversion>();
+        outline.enterFloor = new[] { new Vector2(-0.5f, -0.3f), new Vector2(0.5f, -0.3f), new Vector2(0.5f, 0.3f), new Vector2(-0.5f, 0.3f) };
+        outline.exitFloor = new[] { new Vector2(-0.4f, -0.5f), new Vector2(0.4f, -0.5f), new Vector2(0, 0.5f) };
         Child(body, "ball (1)", typeof(SpriteRenderer));
         Child(body, "eye").SetActive(false);
         var fish = body.GetComponent<ball>();
@@ -243,12 +249,12 @@ public static class Scene
     public static GameObject[] LevelTemplates()
     {
         var ground = Platform("ground", typeof(Ground), 9);
-        Child(ground, "resetPos", typeof(Revive)).transform.localPosition = new Vector3(0, 0.5f, 0);
+        ResetPos(ground);
         ground.transform.Find("plate").gameObject.AddComponent<SpriteRenderer>();
         ground.transform.Find("plate").gameObject.AddComponent<layout>();
+        ground.transform.Find("plate").gameObject.AddComponent<loadSprite>().sprite = Sprite.Create("ground", new Vector2(64, 64));
         var oven = Platform("Oven", typeof(Oven), 9);
-        var ovenPlate = oven.transform.Find("plate");
-        ovenPlate.GetComponent<Oven>().collider = ovenPlate.GetComponent<Collider2D>();
+        Script<Oven>(oven);
         Child(oven, "PE_BombFuse2 (UnityEngine.GameObject)");
         var balloonGo = Platform("balloon", typeof(balloon), 9);
         Child(balloonGo, "qiqiu", typeof(SpriteRenderer));
@@ -264,7 +270,90 @@ public static class Scene
         {
             Child(assets, "ballParent"), ground, Platform("Lifebuoy", typeof(Lifebuoy), 9), Platform("Oilstain", typeof(Oilstain), 9),
             oven, balloonGo, parasolGo, Platform("hazard", typeof(hazardously), 8), Platform("finish", typeof(Ground), 11), resetPos,
+            TV(), Light(), Weinasi(), Youyanji(), Yuchapao(), Zhongbiao(), Zheyangsan(), Platform("mutong", typeof(mutong), 9),
+            Platform("powerGrid", typeof(powerGrid), 9),
         };
+    }
+
+    /// <summary>The screen mImg with its Animator, and the sprite it shows when the fish leaves.</summary>
+    static GameObject TV()
+    {
+        var root = Platform("TV", typeof(TV), 9);
+        var tv = Script<TV>(root);
+        tv.mImg = Child(root, "screen", typeof(SpriteRenderer), typeof(Animator)).GetComponent<SpriteRenderer>();
+        tv.eStateSprite1 = Sprite.Create("tv_off", new Vector2(64, 64));
+        return root;
+    }
+
+    /// <summary>The lamp mImg, lit (eStateSprite1) while the fish stands on it, unlit (lStateSprite2) otherwise.</summary>
+    static GameObject Light()
+    {
+        var root = Platform("light", typeof(light), 9);
+        var lamp = Script<light>(root);
+        lamp.mImg = Child(root, "lamp", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        lamp.eStateSprite1 = Sprite.Create("light_on", new Vector2(64, 64));
+        lamp.lStateSprite2 = Sprite.Create("light_off", new Vector2(64, 64));
+        return root;
+    }
+
+    /// <summary>A static body on a switched-off joint, both on the root.</summary>
+    static GameObject Weinasi()
+    {
+        var root = Platform("weinasi", typeof(weinasi), 9);
+        var swing = Script<weinasi>(root);
+        swing.rigidbody = root.AddComponent<Rigidbody2D>();
+        swing.rigidbody.bodyType = RigidbodyType2D.Static;
+        swing.distanceJoint = root.AddComponent<DistanceJoint2D>();
+        swing.distanceJoint.enabled = false;
+        return root;
+    }
+
+    /// <summary>The inactive smoke effectGo it clones on a landing.</summary>
+    static GameObject Youyanji()
+    {
+        var root = Platform("youyanji", typeof(youyanji), 9);
+        var smoke = Child(root, "smoke");
+        smoke.transform.localPosition = new Vector3(0, 1, 0);
+        smoke.SetActive(false);
+        Script<youyanji>(root).effectGo = smoke;
+        return root;
+    }
+
+    /// <summary>The DistanceJoint2D on the root that the plate anchors at its start.</summary>
+    static GameObject Yuchapao()
+    {
+        var root = Platform("yuchapao", typeof(yuchapao), 9);
+        root.AddComponent<DistanceJoint2D>();
+        return root;
+    }
+
+    static GameObject Zhongbiao()
+    {
+        var root = Platform("zhongbiao", typeof(zhongbiao), 9);
+        Script<zhongbiao>(root);
+        return root;
+    }
+
+    /// <summary>A checkpoint: its resetPos, as the ground's.</summary>
+    static GameObject Zheyangsan()
+    {
+        var root = Platform("zheyangsan", typeof(zheyangsan), 9);
+        ResetPos(root);
+        return root;
+    }
+
+    static void ResetPos(GameObject root)
+    {
+        Child(root, "resetPos", typeof(Revive)).transform.localPosition = new Vector3(0, 0.5f, 0);
+    }
+
+    /// <summary>The plate's script, with the collider its own Awake (hiding Ground's) leaves unset.</summary>
+    static T Script<T>(GameObject root) where T : Ground
+    {
+        var plate = root.transform.Find("plate");
+        var script = plate.GetComponent<T>();
+        script.collider = plate.GetComponent<Collider2D>();
+        return script;
     }
 
     static GameObject Platform(string name, Type script, int layer)

@@ -89,6 +89,12 @@ namespace UnityEngine
         {
             m_Bools[name] = value;
         }
+
+        public bool GetBool(string name)
+        {
+            bool value;
+            return m_Bools.TryGetValue(name, out value) && value;
+        }
     }
 
     public sealed class SpriteRenderer : Component
