@@ -55,10 +55,11 @@ public static class Program
     /// <summary>Types a level number into InputField_ and clicks Button_: LoadLevel loads that level's bundle.</summary>
     static void TestMode()
     {
-        GameObject.Find("InputField_").GetComponent<InputField>().text = "3";
+        string typed = "3";
+        GameObject.Find("InputField_").GetComponent<InputField>().text = typed;
         Host.Click(GameObject.Find("Button_"));
         Host.Frames(30);
-        Say("test mode, typed 3: level " + Map.Instance.name + " (index " + LoadLevel.Instance.currentIndex + "), fish "
+        Say("test mode, typed " + typed + ": level " + Map.Instance.name + " (index " + LoadLevel.Instance.currentIndex + "), fish "
             + ball.Instance.transform.parent.name + " at " + ball.Instance.transform.position);
     }
 

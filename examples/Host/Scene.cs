@@ -19,6 +19,9 @@ public static class Scene
     /// <summary>The placed objects MapGeneration clones, one a layout id.</summary>
     static GameObject[] templates;
 
+    /// <summary>The levels the layout text holds: UIGameScene.MaxLevel, and a bundle bg_N for each.</summary>
+    const int levelCount = 4;
+
     /// <summary>The clips the scripts play by name.</summary>
     static readonly string[] clips =
     {
@@ -81,7 +84,7 @@ public static class Scene
         Bundle(UIScene());
         Bundle(Fish("1001"));
         Bundle(Fish("1002"));
-        for (int index = 0; index < 4; index++)
+        for (int index = 0; index < levelCount; index++)
             Bundle(Level("bg_" + index));
         Host.RegisterAsset("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)", Child(assets, "PE_ConfettiBlastRainbow"));
     }
@@ -92,7 +95,7 @@ public static class Scene
         var root = Child(assets, "uigamescene", typeof(UIGameScene));
         var uiScene = root.GetComponent<UIGameScene>();
         uiScene.unLockChapter = Text("unLockChapter.txt");
-        uiScene.MaxLevel = 4;
+        uiScene.MaxLevel = levelCount;
         var chapters = Directory.GetFiles(Path.Combine(DataPath, "chapters"), "*.json").OrderBy(file => file).Select(Text).ToArray();
         ChapterMap(root, chapters);
         foreach (var chapter in chapters)
@@ -250,9 +253,10 @@ public static class Scene
     {
         var ground = Platform("ground", typeof(Ground), 9);
         ResetPos(ground);
-        ground.transform.Find("plate").gameObject.AddComponent<SpriteRenderer>();
-        ground.transform.Find("plate").gameObject.AddComponent<layout>();
-        ground.transform.Find("plate").gameObject.AddComponent<loadSprite>().sprite = Sprite.Create("ground", new Vector2(64, 64));
+        var groundPlate = ground.transform.Find("plate").gameObject;
+        groundPlate.AddComponent<SpriteRenderer>();
+        groundPlate.AddComponent<layout>();
+        groundPlate.AddComponent<loadSprite>().sprite = Sprite.Create("ground", new Vector2(64, 64));
         var oven = Platform("Oven", typeof(Oven), 9);
         Script<Oven>(oven);
         Child(oven, "PE_BombFuse2 (UnityEngine.GameObject)");
