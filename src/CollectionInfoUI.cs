@@ -89,7 +89,7 @@ public class CollectionInfoUI : MonoBehaviour
         {
             // Opening a non-fish item stores its lock flag as the string "False".
             CollectionUIScrollView.unCollectionLock(collectionItem.collectionID, false.ToString());
-            sure_btn.gameObject.SetActive(false);
+            sure_btn.gameObject.SetActive(true);
             sure_text.text = "播放";
             // Halves the native size that was set above.
             icon_image.rectTransform.sizeDelta = icon_image.rectTransform.sizeDelta * 0.5f;

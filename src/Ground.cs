@@ -39,9 +39,8 @@ public class Ground : MonoBehaviour, IFoothold
     {
         reviveManagerCSPublicSubscribeSystem =
             Singleton<AdapterPublicSubscribeSystem>.Instance.Get("ReviveManager", "CS") as CSPublicSubscribeSystem;
-        // Waits a frame so Map exists, then re-registers and calls onStart every frame for as long
-        // as Map lives.
-        while ((bool)Map.Instance)
+        // Waits a frame, then registers with the Map and calls onStart once.
+        if ((bool)Map.Instance)
         {
             yield return null;
             Map.Instance.addGround(this);

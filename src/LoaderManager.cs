@@ -59,6 +59,11 @@ public class LoaderManager
     public ResourceInfo load(string resId, Action<ResourceInfo> complete, int loadLevel)
     {
         ResourceInfo info = ResourceManager.getInfoById(resId);
+        if (info == null)
+        {
+            LogUtil.error("没有找到" + resId + "文件");
+            return null;
+        }
         loadInfo(info, complete, null, loadLevel);
         return info;
     }
@@ -205,21 +210,22 @@ public class LoaderManager
         _currentCount--;
         loader.OnLoadCompleteHandler -= onCompleteHandler;
         loader.OnIOErrorHandlerr -= onIOErrorHandler;
+        loaders.Remove(loader);
         try
         {
             if (info != null)
             {
                 _completeCaller.call(info.id, info);
-                _completeCaller.removeAllCall(info.id);
-                _errorCaller.removeAllCall(info.id);
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
-            
+            LogUtil.error(e.ToString());
         }
         finally
         {
+            _completeCaller.removeAllCall(info.id);
+            _errorCaller.removeAllCall(info.id);
             loader.dispose();
             loadNext();
         }        
@@ -234,8 +240,11 @@ public class LoaderManager
         _currentCount--;
         loader.OnLoadCompleteHandler -= onCompleteHandler;
         loader.OnIOErrorHandlerr -= onIOErrorHandler;
+        loaders.Remove(loader);
         if (loader._resourceInfo != null)
         {
+            // A failed load may be asked for again.
+            loader._resourceInfo.isLoading = false;
             _errorCaller.call(loader._resourceInfo.id, loader._resourceInfo);
             _completeCaller.removeAllCall(loader._resourceInfo.id);
             _errorCaller.removeAllCall(loader._resourceInfo.id);

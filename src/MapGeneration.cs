@@ -115,12 +115,11 @@ public class MapGeneration : SingletonMono<MapGeneration>
         {
             levelInfos.Clear();
             TextAsset textAsset = GetTextAsset(levelIndex);
-            string[] strs = textAsset.text.Split('\n');
+            string[] strs = textAsset.text.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 
             foreach (var item in strs)
             {
-                // One JSON level per line; a blank trailing line or a repeated levelID will throw
-                // here.
+                // One JSON level per line, blank lines skipped; a repeated levelID will throw here.
                 mapConfig map = JsonUtility.FromJson<mapConfig>(item);
                 levelInfos.Add(map.levelID, map);
             }
@@ -273,9 +272,9 @@ public class MapGeneration : SingletonMono<MapGeneration>
                 {
                     string[] temp = revive.path.Split('/');
                     string findName = temp[temp.Length - 1];
-                    // Removing the last path segment gives the parent path; Replace strips every
-                    // occurrence of that name.
-                    string path = revive.path.Replace(findName, string.Empty);
+                    // Removing the last path segment gives the parent path (its trailing slash is
+                    // ignored by FindChild).
+                    string path = revive.path.Substring(0, revive.path.Length - findName.Length);
                     GameObject findGoT4 = DisplayUtil.FindChild(go, path);
                     Debug.LogError(revive.path);
                     // A missing revive child is made from a template; every name containing

@@ -169,6 +169,7 @@ public class ResourceBag
     private void onLoaderErrorHandler(ResourceInfo configInfo)
     {
         mErrorAssets.Add(configInfo);
+        DetectComplete();
     }
 
     public ResourceInfo getErrorResourceInfo(string resId)

@@ -133,7 +133,7 @@ public class ResourceManager
     private static GameObject PopGameObjectToDestroy()
     {
         GameObject retGo = null;
-        if (mObjectToDestroy.Count > 1)
+        if (mObjectToDestroy.Count > 0)
         {
             retGo = mObjectToDestroy[mObjectToDestroy.Count - 1];
             mObjectToDestroy.RemoveAt(mObjectToDestroy.Count - 1);

@@ -36,6 +36,10 @@ public class TopOnManager : MonoBehaviour
     /// 变量初始化
     /// </summary>
     public static videoListenerCallBack loadVideoCallBack;//加载视频回调
+    /// <summary>
+    /// The placement whose load loadVideoCallBack waits for.
+    /// </summary>
+    private static string loadVideoUnitId;
 
     public static videoListenerCallBack startVideoCallBack;//开始视频回调
 
@@ -60,7 +64,7 @@ public class TopOnManager : MonoBehaviour
 
     /// <summary>
     /// Each flag means a load for that placement is in flight. It is set when a load is requested
-    /// and cleared only in LoadCompleteCallBack.
+    /// and cleared only in LoadCompleteCallBack, when the load succeeds or fails.
     /// </summary>
     private bool isLoadMerit;//是否加载自动进度条
     private bool isLoadSpeed;//是否加载减速带
@@ -352,17 +356,18 @@ public class TopOnManager : MonoBehaviour
         string unitId = pos == 1 ? mPlacementId_rewardvideo_merit : pos == 2 ? mPlacementId_rewardvideo_speed : mPlacementId_rewardvideo_gift;
         var hasReady = UpArpuRewardedVideo.Instance.hasAdReady(unitId);
         LogUtil.debug(unitId + (!hasReady ? "没有可展示广告需要加载" : "有可展示广告直接播放"));
-        // With no ad ready, the show is deferred until a load succeeds. If a load is already in
-        // flight, the request is not queued.
+        // With no ad ready, the show is deferred until this placement's load succeeds; a load is
+        // started unless one is already in flight.
         if (!hasReady)
         {
             var isLoad = GetIsLoad(unitId);
             LogUtil.debug(!isLoad ? "播放前不可加载 id:" + unitId + "over" : "播放前可加载 id:");
+            // loadVideoCallBack is a single static slot that is cleared after one use. It fires
+            // only for the placement in loadVideoUnitId.
+            loadVideoCallBack = LoadVideo;
+            loadVideoUnitId = unitId;
             if (!isLoad)
             {
-                // loadVideoCallBack is a single static slot that is cleared after one use. It
-                // fires for whichever placement's load succeeds next.
-                loadVideoCallBack = LoadVideo;
                 LoadPlacementPosVideo(unitId);
             }
         }
@@ -499,7 +504,7 @@ public class TopOnManager : MonoBehaviour
             // The loading flag is cleared before the pending show runs. The slot is then nulled so
             // the pending show fires only once.
             TopOnManager.loadCompleteCallBack(unitId);
-            if (TopOnManager.loadVideoCallBack != null)
+            if (TopOnManager.loadVideoCallBack != null && unitId == TopOnManager.loadVideoUnitId)
             {
                 TopOnManager.loadVideoCallBack(unitId);
                 TopOnManager.loadVideoCallBack = null;
@@ -512,6 +517,8 @@ public class TopOnManager : MonoBehaviour
         public void onRewardedVideoAdLoadFail(string unitId, string code, string message)
         {
             Debug.LogError(unitId + "-------------------加载失败" + message);
+            // The load is over, so the placement may be loaded again.
+            TopOnManager.loadCompleteCallBack(unitId);
         }
 
         /// <summary>

@@ -26,7 +26,8 @@ public class UICurrencyCollectSub
 
 
     /// <summary>
-    /// A burst counts as busy from the moment its coroutine starts until it clears ani at the end.
+    /// A burst counts as busy from the moment its coroutine starts until it clears ani at the end,
+    /// or Clean clears it.
     /// </summary>
     public bool isPlaying { get { return ani != null; } }
     private Coroutine ani;
@@ -71,6 +72,12 @@ public class UICurrencyCollectSub
             GameObject.Destroy(item);
         }
         objs.Clear();
+        // A burst cut off by disabling the host leaves its parent behind and its coroutine stopped.
+        if (parentOfCurrency)
+        {
+            GameObject.Destroy(parentOfCurrency.gameObject);
+        }
+        ani = null;
     }
 
     public void BoombToCollectCurrency(int count, Vector3 here, Vector3 to, UICurrencyCollect uICurrencyCollect)
@@ -266,7 +273,7 @@ public class UICurrencyCollect : SingletonMono<MonoBehaviour>
     }
 
     /// <summary>
-    /// Disabling the host destroys the icons of every sub.
+    /// Disabling the host destroys the icons of every sub and frees it.
     /// </summary>
     private void OnDisable()
     {

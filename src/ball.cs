@@ -421,6 +421,8 @@ public class ball : SingletonMono<ball>
     private void OnCollisionExit2D(Collision2D collision)
     {
         onTheFloot = false;
+        // The engine sends only this overload, so the velocity clamp below runs from here.
+        OnCollisionExit2D();
     }
 
     private void OnCollisionExit2D()

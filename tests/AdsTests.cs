@@ -45,8 +45,9 @@ public class AdsTests
         Assert.Equal("no", LuaTests.Report());
     }
 
+    // One test: TopOnManager sets the SDK's listener once a process.
     [Fact]
-    public void EachTopOnButtonPlaysItsPlacementAndOnlyARewardedCloseReachesLua()
+    public void EachTopOnButtonPlaysItsPlacementOnceItsOwnLoadEndsAndOnlyARewardedCloseReachesLua()
     {
         LuaTests.Build(() => Scene.BuildAds());
 
@@ -61,5 +62,22 @@ public class AdsTests
             Host.Frames(8);
             Assert.Equal("CloseUpArpuVideo " + n, LuaTests.Report());
         }
+
+        // The reload of 1 after its show fails; 1 is then loaded on a press while the reload of 2 is still on its way.
+        UpArpuRewardedVideo.Instance.failNextLoad();
+        Host.Click(GameObject.Find("111"));
+        Host.Frames(8);
+        Host.Click(GameObject.Find("222"));
+        Host.Step();
+        Host.Click(GameObject.Find("111"));
+        Host.Frames(10);
+        Assert.Equal("CloseUpArpuVideo 1;CloseUpArpuVideo 2;CloseUpArpuVideo 1", LuaTests.Report());
+
+        // A press while the placement's own reload is on its way plays it once that load ends.
+        Host.Click(GameObject.Find("333"));
+        Host.Step();
+        Host.Click(GameObject.Find("333"));
+        Host.Frames(10);
+        Assert.Equal("CloseUpArpuVideo 3;CloseUpArpuVideo 3", LuaTests.Report());
     }
 }

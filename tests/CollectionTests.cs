@@ -6,7 +6,7 @@ using Xunit;
 public class CollectionTests
 {
     [Fact]
-    public void PropsShowOnceEachByIdPagedAndACollectedOneOpensItsInfoAndIsNoLongerNew()
+    public void PropsShowOnceEachByIdPagedAndACollectedOneOpensItsInfoPlaysItsTuneAndIsNoLongerNew()
     {
         TestUtil.StartGame();
         for (int id = 9106; id >= 9100; id--)
@@ -16,6 +16,7 @@ public class CollectionTests
         CollectionUIScrollView.add(9100, "again", "icon", "again", 1, "tune");
         CollectionUIScrollView.unCollectionLock(9102, true.ToString());
         CollectionUIScrollView.unCollectionLock(9103, false.ToString());
+        Host.RegisterAsset(AudioClip.Create("tune", 44100, 1, 44100, false));
         var view = CollectionUIScrollView.Instance;
 
         view.ShowPropCollection();
@@ -41,6 +42,10 @@ public class CollectionTests
         Assert.Equal((false, true), (list.activeSelf, info.activeSelf));
         Assert.Equal("about9102", info.transform.Find("desText").GetComponent<Text>().text);
         Assert.Equal("False", PlayerPrefs.GetString("CollectionId9102"));
+        var play = info.transform.Find("sure_btn").gameObject;
+        Assert.True(play.activeSelf);
+        Host.Click(play);
+        Assert.True(SoundTests.Playing("tune"));
         Host.Click(info.transform.Find("closeBtn").gameObject);
         Assert.Equal((true, false), (list.activeSelf, info.activeSelf));
         Assert.False(Shown(cell, "new"));

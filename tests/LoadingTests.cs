@@ -92,6 +92,30 @@ public class LoadingTests
     }
 
     [Fact]
+    public void AFailedLoadStillCompletesItsBagAndCanBeAskedForAgain()
+    {
+        Setup();
+        AssetBundleInfo info = Bundle("late");
+        string file = Path.Combine(Host.persistentDataPath, info.path);
+        byte[] bytes = File.ReadAllBytes(file);
+        File.Delete(file);
+        ResourceBag bag = new ResourceBag();
+        int completed = 0;
+        bag.mLoadedCompleteHandler = b => completed++;
+
+        bag.addResource(info, 1);
+        bag.CreateEnd();
+        Host.Frames(2);
+        Assert.Equal((1, false), (completed, info.isLoaded));
+
+        File.WriteAllBytes(file, bytes);
+        var got = new List<ResourceInfo>();
+        LoaderManager.instance().loadInfo(info, got.Add);
+        Host.Frames(2);
+        Assert.Equal(new[] { info }, got);
+    }
+
+    [Fact]
     public void ABytesFileComesBackAsItWasWritten()
     {
         Setup();

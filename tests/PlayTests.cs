@@ -103,6 +103,34 @@ public class PlayTests
         Assert.Equal(0, fish.curComboJump);
     }
 
+    class CountingGround : Ground
+    {
+        public int starts;
+
+        protected override void onStart()
+        {
+            starts++;
+        }
+    }
+
+    [Fact]
+    public void APlatformStartsOnceAndLeavingItClampsTheFishsVelocity()
+    {
+        ball fish = TestUtil.StartGame();
+        var plate = Plate("ground");
+        var counting = plate.AddComponent<CountingGround>();
+        Host.Frames(5);
+        Assert.Equal(1, counting.starts);
+
+        var body = fish.GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(-1, 12);
+        Host.CollisionExit(fish.gameObject, plate);
+        Assert.Equal(new Vector2(-0.35f, 9), body.velocity);
+        body.velocity = new Vector2(1, -3);
+        Host.CollisionExit(fish.gameObject, plate);
+        Assert.Equal(new Vector2(0.35f, -3), body.velocity);
+    }
+
     [Fact]
     public void TheLifebuoyBouncesTheFishWithoutATap()
     {

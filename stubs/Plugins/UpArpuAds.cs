@@ -42,6 +42,7 @@ namespace UpArpuAds.Api
         readonly Dictionary<string, Dictionary<string, object>> settings = new Dictionary<string, Dictionary<string, object>>();
         readonly HashSet<string> ready = new HashSet<string>();
         bool nextUnrewarded;
+        bool nextLoadFails;
 
         /// <summary>The one listener every callback goes to (the one set when the callback arrives).</summary>
         public void setListener(UpArpuRewardedVideoListener listener)
@@ -57,8 +58,15 @@ namespace UpArpuAds.Api
         /// <summary>The placement becomes ready with onRewardedVideoAdLoaded on a later frame.</summary>
         public void loadVideoAd(string unitId, Dictionary<string, string> pairs)
         {
+            bool fails = nextLoadFails;
+            nextLoadFails = false;
             Later.Post(() =>
             {
+                if (fails)
+                {
+                    listener?.onRewardedVideoAdLoadFail(unitId, "-1", "no fill: " + unitId);
+                    return;
+                }
                 ready.Add(unitId);
                 listener?.onRewardedVideoAdLoaded(unitId);
             });
@@ -106,6 +114,12 @@ namespace UpArpuAds.Api
         public void closeNextUnrewarded()
         {
             nextUnrewarded = true;
+        }
+
+        /// <summary>For tests only: the next load asked for finds no ad and reports onRewardedVideoAdLoadFail.</summary>
+        public void failNextLoad()
+        {
+            nextLoadFails = true;
         }
     }
 
