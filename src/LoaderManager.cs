@@ -58,14 +58,7 @@ public class LoaderManager
     }
     public ResourceInfo load(string resId, Action<ResourceInfo> complete, int loadLevel)
     {
-        ResourceInfo info = ResourceManager.getInfoById(resId);
-        if (info == null)
-        {
-            LogUtil.error("没有找到" + resId + "文件");
-            return null;
-        }
-        loadInfo(info, complete, null, loadLevel);
-        return info;
+        return load(resId, complete, null, loadLevel);
     }
     /**
      * 加载一个ResourceConfigInfo. 存储在ResourceManager中.
