@@ -29,7 +29,7 @@ public class Ground : MonoBehaviour, IFoothold
         collider = GetComponent<Collider2D>();
         // Revive point is an optional sibling named "resetPos" under the same parent.
         Transform transform = base.transform.parent.Find("resetPos");
-        if ((bool)transform)
+        if (transform)
         {
             revive = transform.GetComponent<Revive>();
         }
@@ -40,7 +40,7 @@ public class Ground : MonoBehaviour, IFoothold
         reviveManagerCSPublicSubscribeSystem =
             Singleton<AdapterPublicSubscribeSystem>.Instance.Get("ReviveManager", "CS") as CSPublicSubscribeSystem;
         // Waits a frame, then registers with the Map and calls onStart once.
-        if ((bool)Map.Instance)
+        if (Map.Instance)
         {
             yield return null;
             Map.Instance.addGround(this);
@@ -55,7 +55,7 @@ public class Ground : MonoBehaviour, IFoothold
     public virtual void DeviateImpact(Collision2D collision)
     {
         // Layer 10 is the ball layer checked throughout this class.
-        if (collision != null && (bool)collision.gameObject && collision.gameObject.layer == 10)
+        if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
             ballOut();
         }
@@ -63,7 +63,7 @@ public class Ground : MonoBehaviour, IFoothold
 
     public virtual void LandImpact(Collision2D collision)
     {
-        if (collision != null && (bool)collision.gameObject && collision.gameObject.layer == 10)
+        if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
         }
     }
@@ -72,10 +72,10 @@ public class Ground : MonoBehaviour, IFoothold
     {
         LandImpact(collision);
 
-        if (collision != null && (bool)collision.gameObject && collision.gameObject.layer == 10)
+        if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
             ball = collision.gameObject.GetComponent<ball>();
-            if ((bool)ball)
+            if (ball)
             {
                 if (ball.isSuperJump)
                 {
@@ -88,7 +88,7 @@ public class Ground : MonoBehaviour, IFoothold
                 localScale = ball.transform.localScale;
                 // Parenting to the platform makes the ball ride along with moving platforms.
                 ball.transform.SetParent(base.transform.parent);
-                if ((bool)revive && revive.isEnable)
+                if (revive && revive.isEnable)
                 {
                     // Sends this platform's revive position so a later revive starts here.
                     reviveManagerCSPublicSubscribeSystem.Publish("addRevive", revive.transform.position);
@@ -101,10 +101,10 @@ public class Ground : MonoBehaviour, IFoothold
     {
         DeviateImpact(collision);
 
-        if (collision != null && (bool)collision.gameObject && collision.gameObject.layer == 10)
+        if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
             ball = collision.gameObject.GetComponent<ball>();
-            if ((bool)ball)
+            if (ball)
             {
                 ball.CollisionExit(collision, collider);
                 // Restores the parent and scale recorded on entry.
@@ -120,7 +120,7 @@ public class Ground : MonoBehaviour, IFoothold
     public void ballOut()
     {
         // The base never detaches here because canDestroy is false; subclasses override it.
-        if ((bool)ball && canDestroy())
+        if (ball && canDestroy())
         {
             ball.transform.SetParent(Map.Instance.getBallParent());
             ball.transform.localScale = localScale;
@@ -130,7 +130,7 @@ public class Ground : MonoBehaviour, IFoothold
 
     public void ballOut2()
     {
-        if ((bool)ball)
+        if (ball)
         {
             ball.transform.SetParent(oldBallParent);
             ball.transform.localScale = localScale;
@@ -150,7 +150,7 @@ public class Ground : MonoBehaviour, IFoothold
     {
         foreach (Collider2D collider2D in collider2Ds)
         {
-            if ((bool)collider2D)
+            if (collider2D)
             {
                 collider2D.isTrigger = true;
             }
@@ -161,7 +161,7 @@ public class Ground : MonoBehaviour, IFoothold
     {
         foreach (Collider2D collider2D in collider2Ds)
         {
-            if ((bool)collider2D)
+            if (collider2D)
             {
                 collider2D.isTrigger = false;
             }

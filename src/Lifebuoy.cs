@@ -8,10 +8,10 @@ public class Lifebuoy : Ground
     public override void LandImpact(Collision2D collision)
     {
         base.LandImpact(collision);
-        if (collision != null && (bool)collision.gameObject && collision.gameObject.layer == 10)
+        if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
             ball component = collision.gameObject.GetComponent<ball>();
-            if ((bool)component)
+            if (component)
             {
                 SoundManager.Instance.PlaySound("jiushengqvan_clip");
                 // Forces the ball into a jump as soon as it touches down.

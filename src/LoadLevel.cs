@@ -88,7 +88,7 @@ public class LoadLevel : SingletonMono<LoadLevel>
         if (abInfo != null)
         {
             GameObject obj = abInfo.assetBundle.LoadAsset<GameObject>(info.id);
-            uIGameSceneGo = GameObject.Instantiate(obj) as GameObject;
+            uIGameSceneGo = GameObject.Instantiate(obj);
             uIGameSceneGo.transform.position = Vector3.zero;
             uIGameSceneGo.transform.localScale = Vector3.one;
             // maxIndex comes from UIGameScene only once the UI bundle has loaded; until then the

@@ -110,11 +110,11 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
         Vector2 v2 = new Vector2(y, x);
         var go = GameObject.Instantiate(contentPrefab);
         // Page = ceil(count / 12) - 1. Items 1 to 12 go to page 0, and item 13 to page 1.
-        float num = (float)contextCount / (float)pageCount;
+        float num = (float)contextCount / pageCount;
         num = Mathf.Ceil(num) - 1f;
         go.name = contextCount.ToString();
         var data = new SkipData(id, fishName, jumpPath, failPath, gravityScale, upForce
-         , rightForce, jumpSound, landSound, videoAcquisition, go, ( v2), (int)num);
+         , rightForce, jumpSound, landSound, videoAcquisition, go, v2, (int)num);
         contexts.Add(data);
         FishSkipLuckyDraw.Instance.AddLuckyObjectData(data);
     }
@@ -122,7 +122,7 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
     public void loadContentFinish()
     {
         FishSkipLuckyDraw.Instance.AfterAddLuckyObject();
-        float pageCount = (float)contextCount / (float)this.pageCount;
+        float pageCount = (float)contextCount / this.pageCount;
         pageCount = Mathf.Ceil(pageCount);
         this.page = new ScrollViewPage(scrollRect, (int)pageCount);
 

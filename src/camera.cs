@@ -34,7 +34,7 @@ public class camera : SingletonMono<camera>
 
     private void Update()
     {
-        if ((bool)this.follower)
+        if (this.follower)
         {
             // Compares magnitudes only, so a follower left of the origin is measured by distance,
             // not direction.

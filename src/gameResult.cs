@@ -84,8 +84,8 @@ public class gameResult : SingletonMono<gameResult>
 
     protected override void OnDestroy()
     {
-        Singleton<AdapterPublicSubscribeSystem>.Instance.Remove("gameResult".ToString(), "CS");
-        Singleton<AdapterPublicSubscribeSystem>.Instance.Remove("gameResult".ToString(), "Lua");
+        Singleton<AdapterPublicSubscribeSystem>.Instance.Remove("gameResult", "CS");
+        Singleton<AdapterPublicSubscribeSystem>.Instance.Remove("gameResult", "Lua");
     }
 
     private void Update()
