@@ -77,8 +77,7 @@ public class ADS : UpArpuRewardedVideoListener, IADS
         /// </summary>
         public bool isReady()
         {
-            var see = UpArpuRewardedVideo.Instance.hasAdReady(mPlacementId);
-            return see;
+            return UpArpuRewardedVideo.Instance.hasAdReady(mPlacementId);
         }
 
 

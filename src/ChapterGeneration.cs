@@ -27,8 +27,7 @@ public class ChapterGeneration : SingletonMono<ChapterGeneration>
 
     public void Start()
     {
-        TextAsset[] array = textAssets;
-        foreach (TextAsset textAsset in array)
+        foreach (TextAsset textAsset in textAssets)
         {
             ChapterItemConfig chapterItemConfig = JsonUtility.FromJson<ChapterItemConfig>(textAsset.text);
             ChapterItem chapterItem = Object.Instantiate(this.chapterItem, ChapterItemRoot);
@@ -54,8 +53,7 @@ public class ChapterGeneration : SingletonMono<ChapterGeneration>
     /// </summary>
     public Sprite GetSprite(string spritePath)
     {
-        Sprite[] array = sprites;
-        foreach (Sprite sprite in array)
+        foreach (Sprite sprite in sprites)
         {
             if (spritePath == sprite.name)
             {

@@ -101,8 +101,7 @@ public class CollectionInfoUI : MonoBehaviour
     {
         callBack = cb;
         // The use button appears only when the fish's level is past the skin lock.
-        bool v = CollectionUIScrollView.isSkipLock(collectionItem.getLevel);
-        sure_btn.gameObject.SetActive(v);
+        sure_btn.gameObject.SetActive(CollectionUIScrollView.isSkipLock(collectionItem.getLevel));
     }
     public void updateInfo(CollectionItem collectionItem)
     {

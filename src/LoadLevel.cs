@@ -150,14 +150,12 @@ public class LoadLevel : SingletonMono<LoadLevel>
         // Wraps to 0 after the last level, e.g. with maxIndex 60, index 59 goes to 0.
         currentIndex++;
         currentIndex %= maxIndex;
-        string resNmae = resName + currentIndex;
         isContinue = false;
         GenerationMap(currentIndex);//进入关卡
     }
     public void ReStart()
     {
         CloseGame();
-        string resNmae = resName + currentIndex;
         // A restart clears isContinue so the ball spawns at the first revive point, not the saved
         // checkpoint.
         isContinue = false;
@@ -168,7 +166,6 @@ public class LoadLevel : SingletonMono<LoadLevel>
     public void Continue()
     {
         CloseGame();
-        string resNmae = resName + currentIndex;
         // Tells Map to spawn at the ReviveManager checkpoint when one exists.
         isContinue = true;
         GenerationMap(currentIndex);//进入关卡

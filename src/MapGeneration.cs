@@ -126,8 +126,7 @@ public class MapGeneration : SingletonMono<MapGeneration>
         }
         if (levelInfos.ContainsKey(levelIndex))
         {
-            mapConfig map = levelInfos[levelIndex];
-            return map;
+            return levelInfos[levelIndex];
         }
 
         Debug.LogError("levelIndex:" + levelIndex);

@@ -148,7 +148,6 @@ public class UICurrencyCollectSub
             timer += Time.deltaTime;
             for (int i = 0; i < currencyObj.Count; i++)
             {
-                var f = fromPos[i];
                 var t = toPos[i];
                 var obj = currencyObj[i];
                 // This lerps from the current position rather than from the start, so icons ease
@@ -167,7 +166,6 @@ public class UICurrencyCollectSub
     /// <returns></returns>
     private IEnumerator FlyToPos(List<Transform> currencyObj, Vector3 to)
     {
-        var toPos = to;
         List<Vector3> fromPos = new List<Vector3>();
         foreach (var item in currencyObj)
         {

@@ -238,10 +238,6 @@ public class ball : SingletonMono<ball>
         stopRotate();
         // Rotation is read one frame after the old tween is killed.
         yield return null;
-        float abs = Mathf.Abs(rigidbody.rotation);
-        int fti = Mathf.FloorToInt(abs);
-
-        int neetRotate = fti % 360;
         rotateCount++;
 
         // C# % keeps the sign. Rotation 30 gives nr 390 and target -360. Rotation -30 gives nr 330
@@ -269,11 +265,7 @@ public class ball : SingletonMono<ball>
     {
         stopRotate();
         yield return null;
-
-        float abs = Mathf.Abs(rigidbody.rotation);
-        int fti = Mathf.FloorToInt(abs);
         // Same target as AddJumpRotation, but without the extraRoll turn.
-        int neetRotate = fti % 360;
         rotateCount++;
 
         float nr = rigidbody.rotation % 360;
@@ -290,7 +282,6 @@ public class ball : SingletonMono<ball>
     {
         stopRotate();
         yield return null;
-        float neetRot = 360 - rigidbody.rotation / 360;
     }
 
     void stopRotate()
@@ -464,8 +455,8 @@ public class ball : SingletonMono<ball>
 
     public void win()
     {
-        Transform ordinary = Instantiate(Resources.Load("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)"), transform.position,
-        Quaternion.identity, transform) as Transform;
+        Instantiate(Resources.Load("Epic Toon FX/PE_ConfettiBlastRainbow (UnityEngine.GameObject)"), transform.position,
+        Quaternion.identity, transform);
     }
 
     //开启刚体

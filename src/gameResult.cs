@@ -158,7 +158,6 @@ public class gameResult : SingletonMono<gameResult>
 
     public void sendStateToLua(EGameState eGameState)
     {
-        int currentIndex = LoadLevel.Instance.currentIndex;
         // Only the state name and current progress reach Lua.
         LuaManager.Instance.CallFunction("GameMain.sendStateToLua", eGameState.ToString(), Progress);
     }
