@@ -72,7 +72,7 @@ public class ChapterItem : MonoBehaviour
     private void ChapterItemClick2(GameObject _listener, object _args, object[] _params)
     {
         Obj = _listener;
-        _listener.transform.DOScale(new Vector3(1f, 1f, 1f), 0.1f);
+        _listener.transform.DOScale(Vector3.one, 0.1f);
     }
     private void OnDisable()
     {

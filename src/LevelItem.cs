@@ -59,7 +59,7 @@ public class LevelItem : MonoBehaviour
     private void LevelItemClick2(GameObject _listener, object _args, params object[] _params)
     {
         Obj = _listener;
-        _listener.transform.DOScale(new Vector3(1f, 1f, 1f), 0.1f).OnComplete(LevelItemDOScale);
+        _listener.transform.DOScale(Vector3.one, 0.1f).OnComplete(LevelItemDOScale);
        
     }
     private void LevelItemClick(GameObject _listener, object _args, params object[] _params)

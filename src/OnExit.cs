@@ -20,7 +20,7 @@ public class OnExit : MonoBehaviour
 
     private void ItemClick2(GameObject _listener, object _args, params object[] _params)
     {
-        _listener.transform.DOScale(new Vector3(1f, 1f, 1f), 0.1f);
+        _listener.transform.DOScale(Vector3.one, 0.1f);
     }
     private void ItemClick1(GameObject _listener, object _args, params object[] _params)
     {
@@ -29,7 +29,7 @@ public class OnExit : MonoBehaviour
     private void OnEnable()
     {
         // Resets scale when re-shown, so a button disabled while pressed does not reappear shrunk.
-        this.gameObject.transform.DOScale(new Vector3(1f, 1f, 1f), 0.01f);
+        this.gameObject.transform.DOScale(Vector3.one, 0.01f);
     }
 
     private void OnDisable()
