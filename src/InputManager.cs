@@ -19,7 +19,7 @@ public class InputManager : SingletonMono<InputManager>
     {
         base.Awake();
         // Started in Awake so input is polled even before Start runs.
-        coroutine = StartCoroutine(LitenerInput());
+        coroutine = StartCoroutine(ListenerInput());
     }
 
     protected override void OnDestroy()
@@ -28,7 +28,7 @@ public class InputManager : SingletonMono<InputManager>
         base.OnDestroy();
     }
 
-    private IEnumerator LitenerInput()
+    private IEnumerator ListenerInput()
     {
         while (true)
         {

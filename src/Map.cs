@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Orders checkpoints left to right by x only, so revives[0] is the leftmost one.
 /// </summary>
-public class SortTevives : IComparer<Vector3>
+public class SortRevives : IComparer<Vector3>
 {
     public int Compare(Vector3 x, Vector3 y)
     {
@@ -160,7 +160,7 @@ public class Map : SingletonMono<Map>
     {
         if (revives != null)
         {
-            revives.Sort(new SortTevives());
+            revives.Sort(new SortRevives());
         }
     }
     public void setStartPos()

@@ -15,7 +15,7 @@ public class ball : SingletonMono<ball>
     public AudioClip landAudioClip;
     public AudioClip jumpAudioClip;
 
-    private bool onTheFloot;//是否在地板上
+    private bool onTheFloor;//是否在地板上
     public int jumpCount;//可以连跳的次数
     public int curComboJump;
     private Rigidbody2D rigidbody;
@@ -59,7 +59,7 @@ public class ball : SingletonMono<ball>
         rigidbody = GetComponent<Rigidbody2D>();
         sr = transform.Find("ball (1)").GetComponent<SpriteRenderer>();
         conversion = GetComponent<Conversion>();
-        onTheFloot = false;
+        onTheFloor = false;
     }
 
     Conversion conversion;
@@ -70,7 +70,7 @@ public class ball : SingletonMono<ball>
     {
         sr.sprite = enterSprite;
         beBig();
-        StartCoroutine(IDealySetCameraPos());
+        StartCoroutine(IDelaySetCameraPos());
 
 
         SingletonMono<gameResult>.Instance
@@ -83,7 +83,7 @@ public class ball : SingletonMono<ball>
             .Init();
     }
 
-    IEnumerator IDealySetCameraPos()
+    IEnumerator IDelaySetCameraPos()
     {
         // Camera position is set one frame after Start.
         yield return null;
@@ -160,15 +160,15 @@ public class ball : SingletonMono<ball>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        if (ChceckStuckCoroutine != null)
+        if (CheckStuckCoroutine != null)
         {
-            StopCoroutine(ChceckStuckCoroutine);
-            ChceckStuckCoroutine = null;
+            StopCoroutine(CheckStuckCoroutine);
+            CheckStuckCoroutine = null;
         }
     }
 
-    Coroutine ChceckStuckCoroutine = null;
-    IEnumerator ChceckStuck()
+    Coroutine CheckStuckCoroutine = null;
+    IEnumerator CheckStuck()
     {
         if (SingletonMono<gameResult>.Instance.GameState < EGameState.Win)
             yield return null;
@@ -341,13 +341,13 @@ public class ball : SingletonMono<ball>
             collisionEnter2DEvent(selfCollision2D,collider);
         }
         CollisionEnterPlayAnim();
-        if (ChceckStuckCoroutine != null)
+        if (CheckStuckCoroutine != null)
         {
-            StopCoroutine(ChceckStuckCoroutine);
-            ChceckStuckCoroutine = null;
+            StopCoroutine(CheckStuckCoroutine);
+            CheckStuckCoroutine = null;
         }
         // Restarted on every landing, so only one instance runs at a time.
-        ChceckStuckCoroutine = StartCoroutine(ChceckStuck());
+        CheckStuckCoroutine = StartCoroutine(CheckStuck());
     }
 
     public void CollisionExit(Collision2D selfCollision2D, Collider2D collider)
@@ -406,12 +406,12 @@ public class ball : SingletonMono<ball>
 
     private void OnCollisionStay2D(Collision2D collision)
     {
-        onTheFloot = true;
+        onTheFloor = true;
     }
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        onTheFloot = false;
+        onTheFloor = false;
         // The engine sends only this overload, so the velocity clamp below runs from here.
         OnCollisionExit2D();
     }
