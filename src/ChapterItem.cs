@@ -65,11 +65,11 @@ public class ChapterItem : MonoBehaviour
         EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnClick, ChapterItemClick);
         // A press shrinks the button to 0.75 and leaving it restores 1, which gives press
         // feedback.
-        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnDown, ChapterItemClick1);
-        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnExit, ChapterItemClick2);
+        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnDown, ChapterItemDown);
+        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnExit, ChapterItemExit);
         setLockState();
     }
-    private void ChapterItemClick2(GameObject _listener, object _args, object[] _params)
+    private void ChapterItemExit(GameObject _listener, object _args, object[] _params)
     {
         Obj = _listener;
         _listener.transform.DOScale(Vector3.one, 0.1f);
@@ -91,7 +91,7 @@ public class ChapterItem : MonoBehaviour
     {
 
     }
-    private void ChapterItemClick1(GameObject _listener, object _args, object[] _params)
+    private void ChapterItemDown(GameObject _listener, object _args, object[] _params)
     {
         Obj = _listener;
         _listener.transform.DOScale(new Vector3(0.75f, 0.75f, 0.75f), 0.1f).OnComplete(ChapterItemDOScale);

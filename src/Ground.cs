@@ -28,10 +28,10 @@ public class Ground : MonoBehaviour, IFoothold
     {
         collider = GetComponent<Collider2D>();
         // Revive point is an optional sibling named "resetPos" under the same parent.
-        Transform transform = base.transform.parent.Find("resetPos");
-        if (transform)
+        Transform resetPos = transform.parent.Find("resetPos");
+        if (resetPos)
         {
-            revive = transform.GetComponent<Revive>();
+            revive = resetPos.GetComponent<Revive>();
         }
     }
 

@@ -43,12 +43,12 @@ public class ImoveRight : MonoBehaviour
     {
         path = string.Empty;
         List<string> list = new List<string>();
-        Transform transform = base.transform;
+        Transform current = transform;
         // Assumes root is an ancestor; otherwise the walk runs past the top of the hierarchy.
-        while (root != transform)
+        while (root != current)
         {
-            list.Add(transform.name);
-            transform = transform.parent;
+            list.Add(current.name);
+            current = current.parent;
         }
 
         while (list.Count > 0)

@@ -46,12 +46,12 @@ public class ImoveUp : MonoBehaviour
     {
         path = string.Empty;
         List<string> list = new List<string>();
-        Transform transform = base.transform;
+        Transform current = transform;
         // Root must be an ancestor of this transform for the walk to stop.
-        while (root != transform)
+        while (root != current)
         {
-            list.Add(transform.name);
-            transform = transform.parent;
+            list.Add(current.name);
+            current = current.parent;
         }
 
         while (list.Count > 0)

@@ -49,14 +49,14 @@ public class LevelItem : MonoBehaviour
     void OnEnable()
     {
         EventTriggerListener.Get(gameObject).SetEventHandle(EnumTouchEventType.OnClick, LevelItemClick, new object[0]);
-        EventTriggerListener.Get(gameObject).SetEventHandle(EnumTouchEventType.OnDown, LevelItemClick1, new object[0]);
-        EventTriggerListener.Get(gameObject).SetEventHandle(EnumTouchEventType.OnExit, LevelItemClick2, new object[0]);
+        EventTriggerListener.Get(gameObject).SetEventHandle(EnumTouchEventType.OnDown, LevelItemDown, new object[0]);
+        EventTriggerListener.Get(gameObject).SetEventHandle(EnumTouchEventType.OnExit, LevelItemExit, new object[0]);
     }
     /// <summary>
     /// Pointer exit restores scale 1 over 0.1 s, undoing the 0.75 press shrink applied on pointer
     /// down.
     /// </summary>
-    private void LevelItemClick2(GameObject _listener, object _args, params object[] _params)
+    private void LevelItemExit(GameObject _listener, object _args, params object[] _params)
     {
         Obj = _listener;
         _listener.transform.DOScale(Vector3.one, 0.1f).OnComplete(LevelItemDOScale);
@@ -67,7 +67,7 @@ public class LevelItem : MonoBehaviour
         LuaManager.Instance.CallFunction("LevelModule.LevelItemClick", levelIndex);
     }
 
-    private void LevelItemClick1(GameObject _listener, object _args, params object[] _params)
+    private void LevelItemDown(GameObject _listener, object _args, params object[] _params)
     {
         Obj = _listener;
         _listener.transform.DOScale(new Vector3(0.75f, 0.75f, 0.75f), 0.1f).OnComplete(LevelItemDOScale);

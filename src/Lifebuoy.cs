@@ -10,12 +10,12 @@ public class Lifebuoy : Ground
         base.LandImpact(collision);
         if (collision != null && collision.gameObject && collision.gameObject.layer == 10)
         {
-            ball component = collision.gameObject.GetComponent<ball>();
-            if (component)
+            ball ball = collision.gameObject.GetComponent<ball>();
+            if (ball)
             {
                 SoundManager.Instance.PlaySound("jiushengqvan_clip");
                 // Forces the ball into a jump as soon as it touches down.
-                component.compelJump();
+                ball.compelJump();
             }
         }
     }

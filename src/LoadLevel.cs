@@ -109,7 +109,7 @@ public class LoadLevel : SingletonMono<LoadLevel>
     /// Orders numeric strings by value, so "10" sorts after "9"; throws if either string is not an
     /// integer.
     /// </summary>
-    public class tete : IComparer<string>
+    public class NumberStringComparer : IComparer<string>
     {
         public int Compare(string x, string y)
         {

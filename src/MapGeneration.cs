@@ -84,10 +84,10 @@ public class MapGeneration : SingletonMono<MapGeneration>
 
         // Runs in a second pass, so every object in the level exists before any of their scripts
         // are configured.
-        foreach (var abc in tempDic)
+        foreach (var pair in tempDic)
         {
-            var go = abc.Key;
-            var signConfig = abc.Value;
+            var go = pair.Key;
+            var signConfig = pair.Value;
             initScriptData(go, signConfig);
             DeserializationImoveRight(go, signConfig);
             DeserializationImoveUp(go, signConfig);
@@ -176,11 +176,11 @@ public class MapGeneration : SingletonMono<MapGeneration>
 
     private GameObject find(string goName)
     {
-        foreach (var text in gos)
+        foreach (var go in gos)
         {
-            if (text.name == goName)
+            if (go.name == goName)
             {
-                return text;
+                return go;
             }
         }
         // Null is returned when no template matches, and Instantiate will then fail.
@@ -228,14 +228,14 @@ public class MapGeneration : SingletonMono<MapGeneration>
 
     public void DeserializationTriggerMoveUp(GameObject go, signConfig signConfig)
     {
-        TriggerMoveUpConfig[] imoveUps = signConfig.triggerMoveUps;
-        if (imoveUps != null)
+        TriggerMoveUpConfig[] triggerMoveUps = signConfig.triggerMoveUps;
+        if (triggerMoveUps != null)
         {
-            foreach (TriggerMoveUpConfig imoveUp in imoveUps)
+            foreach (TriggerMoveUpConfig triggerMoveUp in triggerMoveUps)
             {
-                GameObject findGo = DisplayUtil.FindChild(go, imoveUp.path);
+                GameObject findGo = DisplayUtil.FindChild(go, triggerMoveUp.path);
                 TriggerMoveUp script = GetOrAddComponent<TriggerMoveUp>(findGo);
-                script.DeSerialization(imoveUp);
+                script.DeSerialization(triggerMoveUp);
             }
         }
     }
@@ -245,11 +245,11 @@ public class MapGeneration : SingletonMono<MapGeneration>
         TriggerMoveRightConfig[] triggerMoveRights = signConfig.triggerMoveRights;
         if (triggerMoveRights != null)
         {
-            foreach (TriggerMoveRightConfig imoveRight in triggerMoveRights)
+            foreach (TriggerMoveRightConfig triggerMoveRight in triggerMoveRights)
             {
-                GameObject findGo = DisplayUtil.FindChild(go, imoveRight.path);
+                GameObject findGo = DisplayUtil.FindChild(go, triggerMoveRight.path);
                 TriggerMoveRight script = GetOrAddComponent<TriggerMoveRight>(findGo);
-                script.DeSerialization(imoveRight);
+                script.DeSerialization(triggerMoveRight);
             }
         }
     }
@@ -261,24 +261,24 @@ public class MapGeneration : SingletonMono<MapGeneration>
         {
             foreach (ReviveConfig revive in revives)
             {
-                Transform findGoT3 = go.transform.Find(revive.path);
-                if (findGoT3)
+                Transform findT = go.transform.Find(revive.path);
+                if (findT)
                 {
-                    Revive script = GetOrAddComponent<Revive>(findGoT3.gameObject);
+                    Revive script = GetOrAddComponent<Revive>(findT.gameObject);
                     script.DeSerialization(revive);
                 }
                 else
                 {
-                    string[] temp = revive.path.Split('/');
-                    string findName = temp[temp.Length - 1];
+                    string[] segments = revive.path.Split('/');
+                    string findName = segments[segments.Length - 1];
                     // Removing the last path segment gives the parent path (its trailing slash is
                     // ignored by FindChild).
                     string path = revive.path.Substring(0, revive.path.Length - findName.Length);
-                    GameObject findGoT4 = DisplayUtil.FindChild(go, path);
+                    GameObject parentGo = DisplayUtil.FindChild(go, path);
                     Debug.LogError(revive.path);
                     // A missing revive child is made from a template; every name containing
                     // "resetPos" shares the "resetPos" prefab.
-                    Revive script = GetOrAddComponent<Revive>(Instantiate(find(findName.Contains("resetPos") ? "resetPos" : findName), findGoT4.transform));
+                    Revive script = GetOrAddComponent<Revive>(Instantiate(find(findName.Contains("resetPos") ? "resetPos" : findName), parentGo.transform));
                     script.DeSerialization(revive);
                     script.gameObject.SetActive(true);
                 }

@@ -13,16 +13,16 @@ public class OnExit : MonoBehaviour
         
         // Only down and exit are hooked; releasing restores size only if the listener raises
         // OnExit then.
-        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnDown, new OnTouchEventHandle(ItemClick1));
-        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnExit, new OnTouchEventHandle(ItemClick2));
+        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnDown, new OnTouchEventHandle(ItemDown));
+        EventTriggerListener.Get(this.gameObject).SetEventHandle(EnumTouchEventType.OnExit, new OnTouchEventHandle(ItemExit));
 
     }
 
-    private void ItemClick2(GameObject _listener, object _args, params object[] _params)
+    private void ItemExit(GameObject _listener, object _args, params object[] _params)
     {
         _listener.transform.DOScale(Vector3.one, 0.1f);
     }
-    private void ItemClick1(GameObject _listener, object _args, params object[] _params)
+    private void ItemDown(GameObject _listener, object _args, params object[] _params)
     {
        _listener.transform.DOScale(new Vector3(0.75f, 0.75f, 0.75f), 0.1f);
     }

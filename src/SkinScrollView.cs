@@ -105,16 +105,16 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
         this.contextCount++;
         // Grid cell: column = count % 4 and row = count / 4. For example, the 5th item gets (1,
         // 1).
-        int y = contextCount % lineCount;
-        int x = contextCount / lineCount;
-        Vector2 v2 = new Vector2(y, x);
+        int column = contextCount % lineCount;
+        int row = contextCount / lineCount;
+        Vector2 v2 = new Vector2(column, row);
         var go = GameObject.Instantiate(contentPrefab);
         // Page = ceil(count / 12) - 1. Items 1 to 12 go to page 0, and item 13 to page 1.
-        float num = (float)contextCount / pageCount;
-        num = Mathf.Ceil(num) - 1f;
+        float pageIndex = (float)contextCount / pageCount;
+        pageIndex = Mathf.Ceil(pageIndex) - 1f;
         go.name = contextCount.ToString();
         var data = new SkipData(id, fishName, jumpPath, failPath, gravityScale, upForce
-         , rightForce, jumpSound, landSound, videoAcquisition, go, v2, (int)num);
+         , rightForce, jumpSound, landSound, videoAcquisition, go, v2, (int)pageIndex);
         contexts.Add(data);
         FishSkipLuckyDraw.Instance.AddLuckyObjectData(data);
     }
@@ -142,8 +142,8 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
 
         foreach (SkipData item in contexts)
         {
-            var transform = contentParents[item.pageIndex];
-            item.mtrnasform.SetParent(transform);
+            var pageParent = contentParents[item.pageIndex];
+            item.mtrnasform.SetParent(pageParent);
         }
 
         // One tab per page. The first tab is switched on and scrolls to page 0.
@@ -240,17 +240,17 @@ public class SkinScrollView : SingletonMono<SkinScrollView>, IBeginDragHandler, 
         this.endDragPointer = eventData.position;
 
         //判断一下用户是从左向右滑动还是从右向左滑动
-        float num =beginDragPointer.x - endDragPointer.x;
+        float dragX =beginDragPointer.x - endDragPointer.x;
         int index = this.page.NoPage();
         // A swipe of more than 100 px to the left goes to the next page, and one of more than 100
         // px to the right goes to the previous page. Shorter drags stay on the current page.
-        if (num >100)
+        if (dragX >100)
         {
             Debug.LogError("向右");
             index = this.page.RightPage();
 
         }
-        else if (num < -100)
+        else if (dragX < -100)
         {
             Debug.LogError("向左");
             index = this.page.LeftPage();

@@ -118,7 +118,7 @@ public class UICurrencyCollectSub
         {
             currencyObj.Add(CreateCurrencyObj());
         }
-        yield return uICurrencyCollect.StartCoroutine(ExporeOut(currencyObj));
+        yield return uICurrencyCollect.StartCoroutine(ExplodeOut(currencyObj));
         yield return new WaitForSeconds(timeToStop);
         yield return uICurrencyCollect.StartCoroutine(FlyToPos(currencyObj, to));
         // Destroying the parent also removes every icon under it.
@@ -130,7 +130,7 @@ public class UICurrencyCollectSub
     /// </summary>
     /// <param name="currencyObj"></param>
     /// <returns></returns>
-    private IEnumerator ExporeOut(List<Transform> currencyObj)
+    private IEnumerator ExplodeOut(List<Transform> currencyObj)
     {
         List<Vector3> toPos = new List<Vector3>();
         List<Vector3> fromPos = new List<Vector3>();
@@ -251,13 +251,13 @@ public class UICurrencyCollect : SingletonMono<MonoBehaviour>
 
     public UICurrencyCollectSub getUICurrencyCollectSub()
     {
-        var v = hasUICurrencyCollectSub();
-        if (v == null)
+        var sub = hasUICurrencyCollectSub();
+        if (sub == null)
         {
-            v = new UICurrencyCollectSub(prefab, timeToCollect, timeToStop, range, timeToBoom, maxCurrency, minIcon, maxIcon, uiCamera);
-            uICurrencyCollectSubs.Add(v);
+            sub = new UICurrencyCollectSub(prefab, timeToCollect, timeToStop, range, timeToBoom, maxCurrency, minIcon, maxIcon, uiCamera);
+            uICurrencyCollectSubs.Add(sub);
         }
-        return v;
+        return sub;
     }
 
     private UICurrencyCollectSub hasUICurrencyCollectSub()
