@@ -21,8 +21,8 @@ public class ChapterGeneration : SingletonMono<ChapterGeneration>
     {
         base.Awake();
         // The template stays inactive; only its clones are switched on.
-        chapterItem = base.transform.Find("ChapterItem").gameObject.GetComponent<ChapterItem>();
-        ChapterItemRoot = DisplayUtil.GetChild(base.gameObject, "backGround").transform;
+        chapterItem = transform.Find("ChapterItem").gameObject.GetComponent<ChapterItem>();
+        ChapterItemRoot = DisplayUtil.GetChild(gameObject, "backGround").transform;
     }
 
     public void Start()
@@ -44,7 +44,7 @@ public class ChapterGeneration : SingletonMono<ChapterGeneration>
 
     public void setClouds()
     {
-        DisplayUtil.GetChild(base.gameObject, "clouds").transform.SetAsLastSibling();
+        DisplayUtil.GetChild(gameObject, "clouds").transform.SetAsLastSibling();
     }
 
     /// <summary>

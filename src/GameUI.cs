@@ -44,8 +44,8 @@ public class GameUI : SingletonMono<GameUI>
         startPos = Map.Instance.startPos;
         endPos = Map.Instance.endPos;
 
-        progressBar_image = DisplayUtil.GetChild(base.gameObject, "progressBar_image").GetComponent<Image>();
-        progressBar_text = DisplayUtil.GetChild(base.gameObject, "progressBar_text").GetComponent<Text>();
+        progressBar_image = DisplayUtil.GetChild(gameObject, "progressBar_image").GetComponent<Image>();
+        progressBar_text = DisplayUtil.GetChild(gameObject, "progressBar_text").GetComponent<Text>();
 
         // Shows a one-based level number from the zero-based index.
         progressBar_text.text = (LoadLevel.Instance.currentIndex + 1).ToString();

@@ -79,7 +79,7 @@ public class Ground : MonoBehaviour, IFoothold
             {
                 if (ball.isSuperJump)
                 {
-                    Debug.LogError(base.transform.parent.parent.name + " -----------");
+                    Debug.LogError(transform.parent.parent.name + " -----------");
                 }
 
                 ball.CollisionEnter(collision, collider);
@@ -87,7 +87,7 @@ public class Ground : MonoBehaviour, IFoothold
                 oldBallParent = ball.transform.parent;
                 localScale = ball.transform.localScale;
                 // Parenting to the platform makes the ball ride along with moving platforms.
-                ball.transform.SetParent(base.transform.parent);
+                ball.transform.SetParent(transform.parent);
                 if (revive && revive.isEnable)
                 {
                     // Sends this platform's revive position so a later revive starts here.
