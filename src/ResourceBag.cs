@@ -36,16 +36,16 @@ public class ResourceBag
 
     public bool addResource(List<string> resids, int loadLevel)
     {
-        bool isSeccess = false;
+        bool isSuccess = false;
         if (resids != null)
         {
             int n = resids.Count;
             for (int i = 0; i < n; ++i)
             {
-                isSeccess = addResource(resids[i], loadLevel);
+                isSuccess = addResource(resids[i], loadLevel);
             }
         }
-        return isSeccess;
+        return isSuccess;
     }
 
     public bool addResource(ResourceInfo resInfo, int loadLevel)
