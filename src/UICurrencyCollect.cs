@@ -133,14 +133,12 @@ public class UICurrencyCollectSub
     private IEnumerator ExplodeOut(List<Transform> currencyObj)
     {
         List<Vector3> toPos = new List<Vector3>();
-        List<Vector3> fromPos = new List<Vector3>();
         foreach (var item in currencyObj)
         {
             // Each icon gets a random target inside a circle of radius range around its start.
             Vector3 pos = UnityEngine.Random.insideUnitCircle;
             pos = pos * range + item.transform.position;
             toPos.Add(pos);
-            fromPos.Add(item.transform.position);
         }
         float timer = 0;
         while (timer < timeToBoom)
